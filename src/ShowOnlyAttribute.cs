@@ -1,0 +1,7 @@
+using System;
+using UnityEngine;
+
+[AttributeUsage(AttributeTargets.Method | AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = false)]
+public class ShowOnlyAttribute : PropertyAttribute
+{
+}
