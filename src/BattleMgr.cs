@@ -177,9 +177,9 @@ public class BattleMgr : UnitySingleTon<BattleMgr>
 
 	void UpdateObject(FSMObject fsmobj)
 	{
-		var targetObjects = fsmobj.Soldier.Team == Team.Player ? SingleTon<PlayerMgr>.Instance.EnemyTeamObject : SingleTon<PlayerMgr>.Instance.PlayerTeamObject;
+		var targetObjects = fsmobj.Soldier.Team == ObjectTeam.Player ? SingleTon<PlayerMgr>.Instance.EnemyTeamObject : SingleTon<PlayerMgr>.Instance.PlayerTeamObject;
 		// point of arrival
-		var targetString = fsmobj.Soldier.Team == Team.Player ? "_EndPoint" : "_StartPoint";
+		var targetString = fsmobj.Soldier.Team == ObjectTeam.Player ? "_EndPoint" : "_StartPoint";
 
 		// StartTime counts down at the bottom of this method, and a unit spawns only after it
 		// reaches 0. Wait marks a unit that is still hidden and waiting to enter.
@@ -219,7 +219,7 @@ public class BattleMgr : UnitySingleTon<BattleMgr>
 
 		// Only player units revive. RevivalTime is set from DB in the Die fade callback, which
 		// also sets Wait, so revival never happens before the fade finishes.
-		if( fsmobj.Soldier.RevivalTime <= 0  && fsmobj.Soldier.Team == Team.Player && fsmobj.ObjState == ObjectState.Die && fsmobj.Wait )
+		if( fsmobj.Soldier.RevivalTime <= 0  && fsmobj.Soldier.Team == ObjectTeam.Player && fsmobj.ObjState == ObjectState.Die && fsmobj.Wait )
 		{
 			Debug.Log("Revival!!!! : " + fsmobj.name);
 			fsmobj.Wait = false;
@@ -270,7 +270,7 @@ public class BattleMgr : UnitySingleTon<BattleMgr>
 		}
 
 		// Revival the time
-		if( StageMgr.Instance.State == StageState.Start && fsmobj.ObjState == ObjectState.Die && fsmobj.Soldier.Team == Team.Player && fsmobj.Soldier.RevivalTime > 0 && fsmobj.Wait )
+		if( StageMgr.Instance.State == StageState.Start && fsmobj.ObjState == ObjectState.Die && fsmobj.Soldier.Team == ObjectTeam.Player && fsmobj.Soldier.RevivalTime > 0 && fsmobj.Wait )
 		{
 			fsmobj.Soldier.RevivalTime = fsmobj.Soldier.RevivalTime - Time.deltaTime;
 		}
@@ -388,7 +388,7 @@ public class BattleMgr : UnitySingleTon<BattleMgr>
 					fsmObject.Ani.gameObject.SetActive( false );
 					fsmObject.Fade = ObjectFade.FadeOutStart;
 
-					if( fsmObject.Soldier.Team == Team.Player)
+					if( fsmObject.Soldier.Team == ObjectTeam.Player)
 					{
 						fsmObject.Soldier.RevivalTime = fsmObject.Soldier.DB.RevivalTime;
 						fsmObject.Wait = true;
@@ -639,7 +639,7 @@ public class BattleMgr : UnitySingleTon<BattleMgr>
 				{
 					// The area skills hit every living non-tower foe with a single damage roll, so
 					// all of them take the same amount.
-					var targets = fsmobject.Soldier.Team == Team.Player ? SingleTon<PlayerMgr>.Instance.EnemyTeamObject : SingleTon<PlayerMgr>.Instance.PlayerTeamObject;
+					var targets = fsmobject.Soldier.Team == ObjectTeam.Player ? SingleTon<PlayerMgr>.Instance.EnemyTeamObject : SingleTon<PlayerMgr>.Instance.PlayerTeamObject;
 					DamageCalc(fsmobject.NowStatus.Attack, (int)skill.Value/100, fsmobject.Soldier.DB.SkillHitCnt , critical, criticalDamagePercent, skillDamagePercent, ref damage, ref damagetext);
 					foreach(var target in targets)
 					{
@@ -652,7 +652,7 @@ public class BattleMgr : UnitySingleTon<BattleMgr>
 				// Heal
 				case SkillType.Heal_One:
 				{
-					var targets = fsmobject.Soldier.Team == Team.Player ? SingleTon<PlayerMgr>.Instance.PlayerTeamObject : SingleTon<PlayerMgr>.Instance.EnemyTeamObject;
+					var targets = fsmobject.Soldier.Team == ObjectTeam.Player ? SingleTon<PlayerMgr>.Instance.PlayerTeamObject : SingleTon<PlayerMgr>.Instance.EnemyTeamObject;
 					// Heals the living ally with the lowest HP percentage, while the break limits
 					// it to one target.
 					var objs = targets.Cast<FSMObject>().OrderBy( fsmObj => fsmObj.HpPercent);
@@ -667,7 +667,7 @@ public class BattleMgr : UnitySingleTon<BattleMgr>
 				}break;
 				case SkillType.Heal_All:
 				{
-					var targets = fsmobject.Soldier.Team == Team.Player ? SingleTon<PlayerMgr>.Instance.PlayerTeamObject : SingleTon<PlayerMgr>.Instance.EnemyTeamObject;
+					var targets = fsmobject.Soldier.Team == ObjectTeam.Player ? SingleTon<PlayerMgr>.Instance.PlayerTeamObject : SingleTon<PlayerMgr>.Instance.EnemyTeamObject;
 					DamageCalc(fsmobject.NowStatus.Attack, (int)skill.Value/100, fsmobject.Soldier.DB.SkillHitCnt , critical, criticalDamagePercent, skillDamagePercent, ref damage, ref damagetext);
 					foreach(var target in targets)
 					{
@@ -703,7 +703,7 @@ public class BattleMgr : UnitySingleTon<BattleMgr>
 				}break;
 				case SkillType.Captivate_All:
 				{
-					var targets = fsmobject.Soldier.Team == Team.Player ? SingleTon<PlayerMgr>.Instance.EnemyTeamObject : SingleTon<PlayerMgr>.Instance.PlayerTeamObject;
+					var targets = fsmobject.Soldier.Team == ObjectTeam.Player ? SingleTon<PlayerMgr>.Instance.EnemyTeamObject : SingleTon<PlayerMgr>.Instance.PlayerTeamObject;
 					foreach( var target in targets )
 					{
 						if( target.ObjState == ObjectState.Die ) continue;
@@ -726,7 +726,7 @@ public class BattleMgr : UnitySingleTon<BattleMgr>
 				}break;
 				case SkillType.Stun_All:
 				{
-					var targets = fsmobject.Soldier.Team == Team.Player ? SingleTon<PlayerMgr>.Instance.EnemyTeamObject : SingleTon<PlayerMgr>.Instance.PlayerTeamObject;
+					var targets = fsmobject.Soldier.Team == ObjectTeam.Player ? SingleTon<PlayerMgr>.Instance.EnemyTeamObject : SingleTon<PlayerMgr>.Instance.PlayerTeamObject;
 					foreach( var target in targets )
 					{
 						if( target.ObjState == ObjectState.Die ) continue;
@@ -774,7 +774,7 @@ public class BattleMgr : UnitySingleTon<BattleMgr>
 	{
 		string tarStartName;
 		string enemyStartName;
-		if( fsmObject.Soldier.Team == Team.Player )
+		if( fsmObject.Soldier.Team == ObjectTeam.Player )
 		{
 			tarStartName = "_EndPoint";
 			enemyStartName = "_StartPoint";
@@ -784,8 +784,8 @@ public class BattleMgr : UnitySingleTon<BattleMgr>
 			tarStartName = "_StartPoint";
 			enemyStartName = "_EndPoint";
 		}
-		var targetObjects = fsmObject.Soldier.Team == Team.Player ? SingleTon<PlayerMgr>.Instance.EnemyTeamObject : SingleTon<PlayerMgr>.Instance.PlayerTeamObject;
-		var currObjects = fsmObject.Soldier.Team == Team.Player ? SingleTon<PlayerMgr>.Instance.PlayerTeamObject : SingleTon<PlayerMgr>.Instance.EnemyTeamObject;
+		var targetObjects = fsmObject.Soldier.Team == ObjectTeam.Player ? SingleTon<PlayerMgr>.Instance.EnemyTeamObject : SingleTon<PlayerMgr>.Instance.PlayerTeamObject;
+		var currObjects = fsmObject.Soldier.Team == ObjectTeam.Player ? SingleTon<PlayerMgr>.Instance.PlayerTeamObject : SingleTon<PlayerMgr>.Instance.EnemyTeamObject;
 
 		for(var i = 0 ; i < fsmObject.TargetObjectList.Count; i++)
 		{

@@ -110,7 +110,7 @@ public sealed class CameraMgr : UnitySingleTon<CameraMgr>
         {
             // Ranks by world x but offsets by local x, so both must share an axis for the result
             // to make sense.
-            var player = SingleTon<PlayerMgr>.Instance.PlayerTeamObject.Where(p => p.ObjState != ObjectState.Die && p.Soldier.DB.Type != ObjectType.None).OrderByDescending(p => p.gameObject.transform.position.x).FirstOrDefault();
+            var player = SingleTon<PlayerMgr>.Instance.PlayerTeamObject.Where(p => p.ObjState != ObjectState.Die && p.Soldier.DB.Type != SoldierType.None).OrderByDescending(p => p.gameObject.transform.position.x).FirstOrDefault();
             if (player != null)
             {
                 float x = player.transform.localPosition.x - 220f;
@@ -129,7 +129,7 @@ public sealed class CameraMgr : UnitySingleTon<CameraMgr>
             }
             else
             {
-                var e = SingleTon<PlayerMgr>.Instance.EnemyTeamObject.Where(p => p.ObjState != ObjectState.Die && p.Soldier.DB.Type != ObjectType.None).OrderBy(p => p.gameObject.transform.position.x).FirstOrDefault();
+                var e = SingleTon<PlayerMgr>.Instance.EnemyTeamObject.Where(p => p.ObjState != ObjectState.Die && p.Soldier.DB.Type != SoldierType.None).OrderBy(p => p.gameObject.transform.position.x).FirstOrDefault();
                 if (e != null)
                 {
                     float x = e.transform.localPosition.x - 354f;

@@ -71,7 +71,8 @@ public class Cryptography
 
             CryptoStream cs = new CryptoStream(ms, ct, CryptoStreamMode.Read);
             byte[] dec = new byte[b.Length];
-            int readcount = cs.Read(dec, 0, dec.Length);
+            int readcount = 0, count;
+            while ((count = cs.Read(dec, readcount, dec.Length - readcount)) > 0) readcount += count;
 
             string result = Encoding.UTF8.GetString(dec, 0, readcount);
 

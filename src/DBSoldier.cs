@@ -10,12 +10,12 @@ public class DBSoldier : IDB
 	public string Name { get; set; }
 	public int Rank { get; private set; }
 	public int Attribute { get; private set; }
-	public ObjectType Type { get; private set; }
+	public SoldierType Type { get; private set; }
 	public int Attack { get; private set; }
 	public int Hp { get; private set; }
 	public float AttackSpeed { get; private set; }
 	public float MoveSpeed { get; private set; }
-	public AttackType AttackType { get; private set; }
+	public SoldierType AttackType { get; private set; }
 	public int AttackRange { get; private set; }
 	public float Critical { get; private set; }
 	public int RevivalTime { get; private set; }
@@ -80,7 +80,7 @@ public class DBSoldier : IDB
 		}
 	}
 
-	public DBSoldier(int index, string name, int rank, ObjectType type, int attack, int hp, float attackspeed, float movespeed, AttackType attacktype, int attackrange, float critical, int revivaltime, List<int> skill, int skillhitcnt, int objectsize, int shadowsize, string modelname, int icon)
+	public DBSoldier(int index, string name, int rank, SoldierType type, int attack, int hp, float attackspeed, float movespeed, SoldierType attacktype, int attackrange, float critical, int revivaltime, List<int> skill, int skillhitcnt, int objectsize, int shadowsize, string modelname, int icon)
 	{
 		Index = index;
 		Name = name;

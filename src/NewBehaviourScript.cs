@@ -31,30 +31,30 @@ public class NewBehaviourScript : MonoBehaviour
         UnitySingleTon<UIMgr>.Instance.PlayerSoldierTeamLevelLabel.text = SingleTon<PlayerMgr>.Instance.SoldierTeamLevel.ToString();
 
         //퀘스트 초기화 튜토리얼 번호, 게임시작시 튜토리얼 번호가 몇인지
-        if (!SingleTon<PlayerMgr>.Instance.TutorialCompare(TutorialType.Tuto_5))
+        if (!SingleTon<PlayerMgr>.Instance.TutorialCompare((int)TutorialType.Tuto_5))
         {
             // Quest scrolling stays off until Tuto_5 is done.
             UnitySingleTon<UIMgr>.Instance.Quest.ReuseScrollView.enabled = false;
 
             // Only the first unfinished tutorial step is started; the chain stops at the first
             // match.
-            if (!SingleTon<PlayerMgr>.Instance.TutorialCompare(TutorialType.Tuto_1))
+            if (!SingleTon<PlayerMgr>.Instance.TutorialCompare((int)TutorialType.Tuto_1))
             {
                 SingleTon<PlayerMgr>.Instance.TutorialProgress(TutorialType.Tuto_1);
             }
-            else if (!SingleTon<PlayerMgr>.Instance.TutorialCompare(TutorialType.Tuto_2))
+            else if (!SingleTon<PlayerMgr>.Instance.TutorialCompare((int)TutorialType.Tuto_2))
             {
                 SingleTon<PlayerMgr>.Instance.TutorialProgress(TutorialType.Tuto_2);
             }
-            else if (!SingleTon<PlayerMgr>.Instance.TutorialCompare(TutorialType.Tuto_3))
+            else if (!SingleTon<PlayerMgr>.Instance.TutorialCompare((int)TutorialType.Tuto_3))
             {
                 SingleTon<PlayerMgr>.Instance.TutorialProgress(TutorialType.Tuto_3);
             }
-            else if (!SingleTon<PlayerMgr>.Instance.TutorialCompare(TutorialType.Tuto_4))
+            else if (!SingleTon<PlayerMgr>.Instance.TutorialCompare((int)TutorialType.Tuto_4))
             {
                 SingleTon<PlayerMgr>.Instance.TutorialProgress(TutorialType.Tuto_4);
             }
-            else if (!SingleTon<PlayerMgr>.Instance.TutorialCompare(TutorialType.Tuto_5))
+            else if (!SingleTon<PlayerMgr>.Instance.TutorialCompare((int)TutorialType.Tuto_5))
             {
                 SingleTon<PlayerMgr>.Instance.TutorialProgress(TutorialType.Tuto_5);
             }
@@ -71,7 +71,7 @@ public class NewBehaviourScript : MonoBehaviour
         }
 
         //던전완료보상만 계산
-        if (SingleTon<PlayerMgr>.Instance.TutorialCompare(TutorialType.Tuto_5))
+        if (SingleTon<PlayerMgr>.Instance.TutorialCompare((int)TutorialType.Tuto_5))
         {
             // Idle rewards are computed only for players past Tuto_5, so a player still in the
             // tutorial gets none.

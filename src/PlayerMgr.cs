@@ -281,7 +281,7 @@ public sealed class PlayerMgr : SingleTon<PlayerMgr>
     public int        SoldierSlot;
     public float NowTimeScale;
     public string NowPvpEnemyName;
-    public string SpringComesUserId;
+    public string RalviLorUserId;
     public string Etc;
     public DateTime LogoutTime;
 
@@ -897,7 +897,7 @@ public sealed class PlayerMgr : SingleTon<PlayerMgr>
         if ( goodstype == GoodsType.Gold ) {
             if ( spendtype == SpendType.Plus ) {
                 Gold = Gold + value;
-                GameObject go = SingleTon<ObjectPooling>.Instance.GetObject("Goods Plus Panel");
+                GameObject go = UnitySingleTon<ObjectPooling>.Instance.GetObject("Goods Plus Panel");
                 if ( go != null ) {
                     GoodsPlusComponent gp = go.GetComponent<GoodsPlusComponent>();
                     gp.gameObject.SetActive(true);
@@ -988,7 +988,7 @@ public sealed class PlayerMgr : SingleTon<PlayerMgr>
                     AccumulateHonor = AccumulateHonor + value;
                     GPGSMgr.Instance.ReportScore(LeaderBoardType.leaderboard_total_medals, AccumulateHonor);
 
-                    GameObject go = SingleTon<ObjectPooling>.Instance.GetObject("Goods Plus Panel");
+                    GameObject go = UnitySingleTon<ObjectPooling>.Instance.GetObject("Goods Plus Panel");
                     if ( go != null ) {
                         GoodsPlusComponent gp = go.GetComponent<GoodsPlusComponent>();
                         gp.gameObject.SetActive(true);
@@ -1019,7 +1019,7 @@ public sealed class PlayerMgr : SingleTon<PlayerMgr>
                     Carat = Carat + value;
                     UpdateAchievement(AchievementType.CaratGet, value);
 
-                    GameObject go = SingleTon<ObjectPooling>.Instance.GetObject("Goods Plus Panel");
+                    GameObject go = UnitySingleTon<ObjectPooling>.Instance.GetObject("Goods Plus Panel");
                     if ( go != null ) {
                         GoodsPlusComponent gp = go.GetComponent<GoodsPlusComponent>();
                         gp.gameObject.SetActive(true);
@@ -1211,7 +1211,7 @@ public sealed class PlayerMgr : SingleTon<PlayerMgr>
             DailyBonusTime = new DateTime(System.Int64.Parse("0"));
             PvpEnemyFreeChangeTime = new DateTime(System.Int64.Parse("0"));
             PvpStartTime = new DateTime(System.Int64.Parse("0"));
-            SpringComesUserId = string.Empty;
+            RalviLorUserId = string.Empty;
             Etc = string.Empty;
             LogoutTime = new DateTime(System.Int64.Parse("0"));
 
@@ -2039,7 +2039,7 @@ public sealed class PlayerMgr : SingleTon<PlayerMgr>
                 SingleTon<PlayerMgr>.Instance.SetGoods(GoodsType.Carat, SpendType.Plus, 300);
                 SingleTon<PlayerMgr>.Instance.DailyBonusTime = SingleTon<PlayerMgr>.Instance.GameTime;
                 UIMgr.Instance.DailyBonusPanel.SetActive(true);
-                SingleTon<UIMgr>.Instance.Quest.ReuseScrollView.enabled = true;
+                UnitySingleTon<UIMgr>.Instance.Quest.ReuseScrollView.enabled = true;
                 break;
             case TutorialType.Tuto_6 :
                 System.Action callback = delegate () {
@@ -2269,7 +2269,7 @@ public sealed class PlayerMgr : SingleTon<PlayerMgr>
         // Gold is stored as text because BigInteger has no FlatBuffers scalar type; AllLoad parses
         // it back with Util.ParseBigInteger.
         var goldStr = fbb.CreateString(Util.ParseString(Gold));
-        var springStr = fbb.CreateString(SpringComesUserId);
+        var springStr = fbb.CreateString(RalviLorUserId);
         var etcStr = fbb.CreateString(Etc);
 
         //Quest
@@ -2486,7 +2486,7 @@ public sealed class PlayerMgr : SingleTon<PlayerMgr>
         InitializeTime = new DateTime(allData.InitializeTime);
         PvpEnemyFreeChangeTime = new DateTime(allData.PvpEnemyFreeChangeTime);
         PvpStartTime = new DateTime(allData.PvpStartTime);
-        SpringComesUserId = allData.SpringComesUserId;
+        RalviLorUserId = allData.RalviLorUserId;
         Etc = allData.Etc;
 
         // A stored time of zero counts as "no save moment". The idle period then starts now and

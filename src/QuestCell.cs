@@ -238,7 +238,7 @@ public class QuestCell : UIReuseScrollViewCell {
         {
             // Reads the live quest from PlayerMgr by DB.Index, not from m_CellData, so prices
             // reflect the current UpgradeLevel. Only unlocked quests (Use == 1) fill in prices.
-            foreach (var quest in SingleTon<PlayerMgr>.Instance.Quest)
+            foreach (QuestCellData quest in SingleTon<PlayerMgr>.Instance.Quest)
             {
                 if (quest.DB.Index == m_CellData.DB.Index)
                 {
@@ -314,7 +314,7 @@ public class QuestCell : UIReuseScrollViewCell {
 	void QuestUpgrade(int upgradelevel)
 	{
         BigInteger upgradeprice = 0; //업그레이드할 로컬 변수
-		foreach (var data in SingleTon<PlayerMgr>.Instance.Quest)
+		foreach (QuestCellData data in SingleTon<PlayerMgr>.Instance.Quest)
 		{
 			if (data.DB.Index == m_CellData.DB.Index)
 			{
@@ -364,7 +364,7 @@ public class QuestCell : UIReuseScrollViewCell {
     /// </summary>
     void OnClickGold(GameObject ptr)
     {
-        foreach (var data in SingleTon<PlayerMgr>.Instance.Quest)
+        foreach (QuestCellData data in SingleTon<PlayerMgr>.Instance.Quest)
         {
             if (data.DB.Index == m_CellData.DB.Index)
             {

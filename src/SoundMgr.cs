@@ -50,8 +50,8 @@ public sealed class SoundMgr : UnitySingleTon<SoundMgr>
                     m_Clips.Add(SoundType.skill01, item);
                     break;
 
-                case "springcomes_CI":
-                    m_Clips.Add(SoundType.springcomes_CI, item);
+                case "ralvilor_CI":
+                    m_Clips.Add(SoundType.ralvilor_CI, item);
                     break;
 
                 default:

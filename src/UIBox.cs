@@ -81,7 +81,7 @@ public class UIBox : UIBase
         MainPanel = GameObject.Find("Box Panel").GetComponent<UIPanel>();
 
         var children = MainPanel.GetComponentsInChildren<Transform>();
-        using (var enumerator = children.GetEnumerator())
+        using (var enumerator = children.AsEnumerable().GetEnumerator())
         {
             while (enumerator.MoveNext())
             {
@@ -109,7 +109,7 @@ public class UIBox : UIBase
         m_BoxRewardPanel = GameObject.Find("Box Reward Panel").GetComponent<UIPanel>();
 
         var BoxRewardChildren = m_BoxRewardPanel.GetComponentsInChildren<Transform>();
-        using (var enumerator = BoxRewardChildren.GetEnumerator())
+        using (var enumerator = BoxRewardChildren.AsEnumerable().GetEnumerator())
         {
             while (enumerator.MoveNext())
             {

@@ -29,7 +29,7 @@ public class UIDailyAchievement : UIBase
         MainPanel = GameObject.Find("Daily Achievement Group").GetComponent<UIPanel>();
 
         var children = MainPanel.GetComponentsInChildren<Transform>();
-        using (var enumerator = children.GetEnumerator())
+        using (var enumerator = children.AsEnumerable().GetEnumerator())
         {
             while (enumerator.MoveNext())
             {

@@ -170,7 +170,7 @@ public class UIMultyPlayPanel : UIBase
                 SoldierCellData cell = SingleTon<PlayerMgr>.Instance.Soldier[i] as SoldierCellData;
                 switch (cell.DB.Type)
                 {
-                    case SlotType.Main:
+                    case SoldierType.Main:
                         continue;
                 }
 

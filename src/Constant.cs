@@ -1,0 +1,7 @@
+public static class Constant
+{
+    /// <summary>
+    /// Next(min, max) never returns max.
+    /// </summary>
+    public static System.Random staticRandom = new System.Random();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// A data table row, keyed by its Index.
+/// </summary>
+public interface IDB
+{
+    int Index { get; }
+}

@@ -1,0 +1,8 @@
+// Namespaces that only using directives name (UIMgr.cs, GPGSMgr.cs); nothing is declared in them.
+namespace Common.Protocol
+{
+}
+
+namespace GameDataBundle
+{
+}

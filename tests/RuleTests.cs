@@ -1,0 +1,237 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Game rules that stand without a scene: tutorial bits, the CSV test writer, quest and soldier
+/// level-up prices, and the foundation's helpers (Util, the singletons).
+/// </summary>
+public class RuleTests
+{
+	static DBSkill Skill(SkillType type, float value, float upgradeValue)
+	{
+		return new DBSkill(1, SkillInclude.Attribute, type, value, upgradeValue, GoodsType.Honor, 100, 10, 0);
+	}
+
+	/// <summary>
+	/// Gives the player the attributes and no items, which is all the price formulas read.
+	/// </summary>
+	static void UseAttributes(params AttributeCellData[] attributes)
+	{
+		SingleTon<PlayerMgr>.Instance.Attribute = new List<IReuseCellData>(attributes);
+		SingleTon<PlayerMgr>.Instance.Item = new List<IReuseCellData>();
+	}
+
+	static QuestCellData Quest(int getGold, int addGold, int openGold, int upgradeGold, int upgradeLevel)
+	{
+		QuestCellData quest = new QuestCellData();
+		quest.DB = new DBQuest(1, "Quest", getGold, addGold, openGold, upgradeGold, 0, 0, 60, 0);
+		quest.UpgradeLevel = upgradeLevel;
+		return quest;
+	}
+
+	#region Tutorial
+	[Fact]
+	public void TutorialStepsAreSeparateBits()
+	{
+		TestWorld.Fresh();
+		PlayerMgr player = SingleTon<PlayerMgr>.Instance;
+
+		Assert.Equal(1, player.TutorialAdd((int)TutorialType.Tuto_1));
+		Assert.Equal(1 | 4, player.TutorialAdd((int)TutorialType.Tuto_3));
+		Assert.Equal(1 | 4 | 128, player.TutorialAdd((int)TutorialType.Tuto_8));
+
+		Assert.True(player.TutorialCompare((int)TutorialType.Tuto_1));
+		Assert.False(player.TutorialCompare((int)TutorialType.Tuto_2));
+		Assert.True(player.TutorialCompare((int)TutorialType.Tuto_3));
+		Assert.False(player.TutorialCompare((int)TutorialType.Tuto_5));
+		Assert.True(player.TutorialCompare(128));
+		Assert.Equal(133, player.Tutorial);
+	}
+
+	[Fact]
+	public void AddingAStepTwiceChangesNothing()
+	{
+		TestWorld.Fresh();
+		PlayerMgr player = SingleTon<PlayerMgr>.Instance;
+
+		player.TutorialAdd((int)TutorialType.Tuto_5);
+		Assert.Equal(16, player.TutorialAdd((int)TutorialType.Tuto_5));
+		Assert.False(player.TutorialCompare((int)TutorialType.Tuto_4));
+	}
+	#endregion
+
+	#region CsvTest
+	[Fact]
+	public void CsvWriteGivesTheHeaderOnceAndAppendsRows()
+	{
+		string folder = TestWorld.Fresh();
+		string file = Path.Combine(Application.persistentDataPath, "test.csv");
+		Assert.Equal(folder, Application.persistentDataPath);
+
+		Assert.True(CsvTest.Write("a,b,c,d"));
+		Assert.True(CsvTest.Write("1,say \"hi\",3,4,5"));
+
+		string[] lines = File.ReadAllLines(file);
+		Assert.Equal(new string[]
+		{
+			"Head A,Head B,Head C,Head D",
+			"a,b,c,d",
+			"1,\"say \"\"hi\"\"\",3,4",
+		}, lines);
+	}
+	#endregion
+
+	#region Quest prices
+	[Fact]
+	public void QuestUpgradeGoldIsDividedByTheDiscount()
+	{
+		TestWorld.Fresh();
+		// 40 + 5 * 2 = 50 percent: 300 * 100 / 150 = 200. The time attribute does not count.
+		UseAttributes(new AttributeCellData(Skill(SkillType.Decrease_QuestUpgradeGold, 40, 5), 2),
+			new AttributeCellData(Skill(SkillType.Decrease_QuestTime, 90, 0), 0));
+
+		Assert.Equal(new BigInteger(200), Quest(10, 2, 1000, 300, 0).CalcUpgradeGold);
+	}
+
+	[Fact]
+	public void QuestOpenGoldCutsTheDiscountToAWholePercent()
+	{
+		TestWorld.Fresh();
+		// 10 + 2.5 = 12.5 percent gives the factor 112: 1000 * 100 / 112 = 892.
+		UseAttributes(new AttributeCellData(Skill(SkillType.Decrease_QuestOpenGold, 10, 2.5f), 1));
+
+		Assert.Equal(new BigInteger(892), Quest(10, 2, 1000, 300, 0).CalcOpenGold);
+	}
+
+	[Fact]
+	public void QuestPricesWithoutBonusAreTheTableValuesAndNeverZero()
+	{
+		TestWorld.Fresh();
+		UseAttributes();
+
+		Assert.Equal(new BigInteger(1000), Quest(10, 2, 1000, 300, 0).CalcOpenGold);
+		Assert.Equal(new BigInteger(300), Quest(10, 2, 1000, 300, 0).CalcUpgradeGold);
+		Assert.Equal(new BigInteger(1), Quest(10, 2, 0, 0, 0).CalcUpgradeGold);
+		Assert.Equal(new BigInteger(1), Quest(10, 2, 0, 0, 0).CalcOpenGold);
+	}
+
+	[Fact]
+	public void QuestGetGoldGrowsWithLevelAndBonus()
+	{
+		TestWorld.Fresh();
+		// 10 + 2 * 5 = 20 gold; 20 + 5 * 2 = 30 percent more: 20 * 130 / 100 = 26.
+		UseAttributes(new AttributeCellData(Skill(SkillType.Increase_QuestGold, 20, 5), 2),
+			new AttributeCellData(Skill(SkillType.Decrease_QuestUpgradeGold, 50, 0), 0));
+
+		Assert.Equal(new BigInteger(26), Quest(10, 2, 1000, 300, 5).CalcGetGold);
+		Assert.Equal(new BigInteger(13), Quest(10, 2, 1000, 300, 0).CalcGetGold);
+	}
+	#endregion
+
+	#region Soldier level-up price
+	[Fact]
+	public void LevelPricesRiseTenPercentPerRankCuttingFractions()
+	{
+		TestWorld.Fresh();
+		DBLevel level = new DBLevel(5, "1000", "0");
+
+		List<BigInteger> expected = new List<BigInteger> { 1000, 1100, 1210, 1331, 1464, 1610 };
+		Assert.Equal(expected, level.Price);
+	}
+
+	[Fact]
+	public void LevelIncrementIsParsedByIndexRange()
+	{
+		TestWorld.Fresh();
+
+		Assert.Equal(new BigInteger(0), new DBLevel(99, "10", "7").BigInc);
+		Assert.Equal(new BigInteger(2), new DBLevel(100, "10", "2.75").BigInc);
+		Assert.Equal(new BigInteger(1500), new DBLevel(709, "10", "1.5E+3").BigInc);
+		Assert.Equal(new BigInteger(12), new DBLevel(800, "10", "12.9").BigInc);
+	}
+
+	[Fact]
+	public void SoldierLevelUpPriceIsTheRankPriceLessTheDiscount()
+	{
+		TestWorld.Fresh();
+		// 20 + 2.5 * 2 = 25 percent: rank 3's price 1210 becomes 1210 * 100 / 125 = 968.
+		UseAttributes(new AttributeCellData(Skill(SkillType.Decrease_SoldierLevelup, 20, 2.5f), 2));
+		DBSoldier db = new DBSoldier(1, "Knight", 3, SoldierType.Attack, 10, 100, 1, 1, SoldierType.None, 1, 0, 10, new List<int>(), 1, 1, 1, "Knight", 1);
+		SoldierCellData soldier = new SoldierCellData(db, 5, ObjectTeam.Player);
+		List<BigInteger> price = new DBLevel(5, "1000", "0").Price;
+
+		Assert.Equal(new BigInteger(968), soldier.CalcLevelUpPrice(price[db.Rank - 1]));
+		Assert.Equal(new BigInteger(1), soldier.CalcLevelUpPrice(0));
+	}
+	#endregion
+
+	#region Foundation
+	[Fact]
+	public void GoldTextRoundTripsThroughTheSaveForm()
+	{
+		TestWorld.Fresh();
+		BigInteger gold = new BigInteger("123456789012345678901234567890", 10);
+
+		Assert.Equal("123456789012345678901234567890", Util.ParseString(gold));
+		Assert.Equal(gold, Util.ParseBigInteger(Util.ParseString(gold)));
+		Assert.Equal("10000", Util.ParseString(new BigInteger(500) * 20));
+	}
+
+	[Fact]
+	public void SecondsShowAsHoursMinutesSeconds()
+	{
+		TestWorld.Fresh();
+
+		Assert.Equal("00:00:45", Util.ParseSecond(45));
+		Assert.Equal("01:02:05", Util.ParseSecond(3725));
+		Assert.Equal("30:00:00", Util.ParseSecond(108000L));
+	}
+
+	[Fact]
+	public void RandCountAndShuffleKeepEveryEntry()
+	{
+		TestWorld.Fresh();
+
+		List<int> order = Util.RandCount(8);
+		order.Sort();
+		Assert.Equal(new List<int> { 0, 1, 2, 3, 4, 5, 6, 7 }, order);
+
+		List<string> list = new List<string> { "a", "b", "c" };
+		Assert.Same(list, Util.ShuffleList(list));
+		list.Sort();
+		Assert.Equal(new List<string> { "a", "b", "c" }, list);
+	}
+
+	[Fact]
+	public void SaveFilesLiveWhereLogWrites()
+	{
+		string folder = TestWorld.Fresh();
+
+		Assert.False(Util.FileExists("Clause"));
+		Util.ByteArrayToFile("Clause", new byte[] { 1 });
+
+		Assert.True(Util.FileExists("Clause"));
+		Assert.Equal(Path.Combine(folder, "Clause"), Util.pathForDocumentsFile("Clause"));
+		Assert.Equal(new byte[] { 1 }, Util.FileToByteArray("Clause"));
+	}
+
+	[Fact]
+	public void SingletonsAreOneObjectUnderEveryName()
+	{
+		TestWorld.Fresh();
+
+		Assert.Same(SingleTon<PlayerMgr>.Instance, PlayerMgr.Instance);
+		ObjectPooling pool = UnitySingleTon<ObjectPooling>.Instance;
+		Assert.Same(pool, ObjectPooling.Instance);
+		Assert.Equal("ObjectPooling", pool.gameObject.name);
+
+		Object.Destroy(pool.gameObject);
+		EngineHost.RunFrames(1);
+		ObjectPooling again = UnitySingleTon<ObjectPooling>.Instance;
+		Assert.NotSame(pool, again);
+		Assert.Equal("ObjectPooling", again.gameObject.name);
+	}
+	#endregion
+}

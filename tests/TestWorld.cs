@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Gives each test a fresh engine, fresh game singletons and its own data folder.
+/// </summary>
+public static class TestWorld
+{
+	static readonly string DefaultResources = EngineHost.ResourcesPath;
+	static string m_Tables;
+
+	public static string Fresh()
+	{
+		EngineHost.Reset();
+		foreach (Type type in new Type[] { typeof(PlayerMgr), typeof(DBMgr), typeof(GPGSMgr), typeof(UIActiveMgr) })
+			ResetSingleTon(type);
+		string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(folder);
+		EngineHost.SetDataFolder(folder);
+		EngineHost.ResourcesPath = DefaultResources;
+		m_Tables = null;
+		return folder;
+	}
+
+	/// <summary>
+	/// Starts the game's own singletons anew, as a new run of the player would.
+	/// </summary>
+	public static void ResetSingleTon(Type type)
+	{
+		foreach (var field in typeof(SingleTon<>).MakeGenericType(type).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
+			if (field.FieldType == type)
+				field.SetValue(null, null);
+	}
+
+	/// <summary>
+	/// Writes one table the way the shipped ones are made; every table the test does not write is missing.
+	/// </summary>
+	public static void UseTables(string table, string csv)
+	{
+		if (m_Tables == null)
+		{
+			m_Tables = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"), "Resources");
+			Directory.CreateDirectory(Path.Combine(m_Tables, "DataBase"));
+			EngineHost.ResourcesPath = m_Tables;
+		}
+		File.WriteAllText(Path.Combine(m_Tables, "DataBase", table + ".txt"), Cryptography.EncryptAES256(csv));
+	}
+}
