@@ -66,6 +66,11 @@ public class AdMovieHelper : UnitySingleTon<AdMovieHelper>
     /// </summary>
     private void HandleAdRewarded(object sender, Reward args)
     {
+        // The SDK's video object outlives this helper, so a destroyed helper still hears its
+        // events; only the live one pays.
+        if (this == null)
+            return;
+
         switch (SingleTon<PlayerMgr>.Instance.AdsType)
         {
             case AdsRewardType.X2Speed:
@@ -100,18 +105,5 @@ public class AdMovieHelper : UnitySingleTon<AdMovieHelper>
     private void HandleAdFailedToLoad(object sender, AdFailedToLoadEventArgs args)
     {
         Debug.Log("Reward video load failed : " + args.Message);
-    }
-
-    /// <summary>
-    /// The SDK's video object outlives this one, so the handlers leave with it.
-    /// </summary>
-    void OnDestroy()
-    {
-        if (m_RewardVideo == null)
-            return;
-
-        m_RewardVideo.OnAdFailedToLoad -= HandleAdFailedToLoad;
-        m_RewardVideo.OnAdRewarded -= HandleAdRewarded;
-        m_RewardVideo.OnAdClosed -= HandleAdClosed;
     }
 }

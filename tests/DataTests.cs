@@ -133,23 +133,44 @@ public class DataTests
         TestWorld.Fresh();
         SingleTon<DBMgr>.Instance.Initialize();
         SingleTon<DBMgr>.Instance.LoadDataBase();
-        SingleTon<PlayerMgr>.Instance.Initialize();
-        Assert.True(SingleTon<PlayerMgr>.Instance.CreateDefaultData());
+        PlayerMgr player = SingleTon<PlayerMgr>.Instance;
+        player.Initialize();
+        Assert.True(player.CreateDefaultData());
         Assert.True(Util.FileExists("UserData"));
         int[] starters = { 24, 69, 73, 79 };
-        Assert.Equal(starters, SingleTon<PlayerMgr>.Instance.Soldier.Select(s => s.Index).OrderBy(i => i));
-        Assert.Equal(5, SingleTon<PlayerMgr>.Instance.SoldierBuy.Count);
+        Assert.Equal(starters, player.Soldier.Select(s => s.Index).OrderBy(i => i));
+        Assert.Equal(5, player.SoldierBuy.Count);
+
+        // Progress made in play, then saved as the game saves on quit.
+        player.Gold = new BigInteger("123456789012345678901234567890", 10);
+        player.Language = (int)Language.JA;
+        QuestCellData quest = (QuestCellData)player.Quest[0];
+        quest.Use = 1;
+        quest.UpgradeLevel = 17;
+        AchievementCellData achievement = (AchievementCellData)player.Achievement[2];
+        achievement.Condition = 9;
+        achievement.Success = true;
+        player.AllSaveBytes(true);
 
         // A second start: fresh singletons over the same data folder load the save.
         TestWorld.ResetSingleTon(typeof(PlayerMgr));
         TestWorld.ResetSingleTon(typeof(DBMgr));
         SingleTon<DBMgr>.Instance.Initialize();
         SingleTon<DBMgr>.Instance.LoadDataBase();
-        SingleTon<PlayerMgr>.Instance.Initialize();
-        Assert.False(SingleTon<PlayerMgr>.Instance.CreateDefaultData());
-        SingleTon<PlayerMgr>.Instance.AllLoad(Util.FileToByteArray("UserData"));
-        Assert.Equal(starters, SingleTon<PlayerMgr>.Instance.Soldier.Select(s => s.Index).OrderBy(i => i));
-        Assert.Equal(1, SingleTon<PlayerMgr>.Instance.Stage);
+        player = SingleTon<PlayerMgr>.Instance;
+        player.Initialize();
+        Assert.False(player.CreateDefaultData());
+        player.AllLoad(Util.FileToByteArray("UserData"));
+        Assert.Equal(starters, player.Soldier.Select(s => s.Index).OrderBy(i => i));
+        Assert.Equal(1, player.Stage);
+        Assert.Equal("123456789012345678901234567890", Util.ParseString(player.Gold));
+        Assert.Equal((int)Language.JA, player.Language);
+        QuestCellData loadedQuest = player.Quest.Cast<QuestCellData>().Single(q => q.DB.Index == quest.DB.Index);
+        Assert.Equal(17, loadedQuest.UpgradeLevel);
+        Assert.Equal(1, loadedQuest.Use);
+        AchievementCellData loadedAchievement = player.Achievement.Cast<AchievementCellData>().Single(a => a.DB.Index == achievement.DB.Index);
+        Assert.Equal(9, loadedAchievement.Condition);
+        Assert.True(loadedAchievement.Success);
     }
 
     [Fact]

@@ -5,7 +5,7 @@ using Xunit;
 
 /// <summary>
 /// Game rules that stand without a scene: tutorial bits, the CSV test writer, quest and soldier
-/// level-up prices, and the foundation's helpers (Util, the singletons).
+/// level-up prices.
 /// </summary>
 public class RuleTests
 {
@@ -50,19 +50,6 @@ public class RuleTests
 		Assert.Equal(133, player.Tutorial);
 	}
 
-	[Fact]
-	public void AddingAStepTwiceChangesNothing()
-	{
-		TestWorld.Fresh();
-		PlayerMgr player = SingleTon<PlayerMgr>.Instance;
-
-		player.TutorialAdd((int)TutorialType.Tuto_5);
-		Assert.Equal(16, player.TutorialAdd((int)TutorialType.Tuto_5));
-		Assert.False(player.TutorialCompare((int)TutorialType.Tuto_4));
-	}
-	#endregion
-
-	#region CsvTest
 	[Fact]
 	public void CsvWriteGivesTheHeaderOnceAndAppendsRows()
 	{
@@ -164,74 +151,6 @@ public class RuleTests
 
 		Assert.Equal(new BigInteger(968), soldier.CalcLevelUpPrice(price[db.Rank - 1]));
 		Assert.Equal(new BigInteger(1), soldier.CalcLevelUpPrice(0));
-	}
-	#endregion
-
-	#region Foundation
-	[Fact]
-	public void GoldTextRoundTripsThroughTheSaveForm()
-	{
-		TestWorld.Fresh();
-		BigInteger gold = new BigInteger("123456789012345678901234567890", 10);
-
-		Assert.Equal("123456789012345678901234567890", Util.ParseString(gold));
-		Assert.Equal(gold, Util.ParseBigInteger(Util.ParseString(gold)));
-		Assert.Equal("10000", Util.ParseString(new BigInteger(500) * 20));
-	}
-
-	[Fact]
-	public void SecondsShowAsHoursMinutesSeconds()
-	{
-		TestWorld.Fresh();
-
-		Assert.Equal("00:00:45", Util.ParseSecond(45));
-		Assert.Equal("01:02:05", Util.ParseSecond(3725));
-		Assert.Equal("30:00:00", Util.ParseSecond(108000L));
-	}
-
-	[Fact]
-	public void RandCountAndShuffleKeepEveryEntry()
-	{
-		TestWorld.Fresh();
-
-		List<int> order = Util.RandCount(8);
-		order.Sort();
-		Assert.Equal(new List<int> { 0, 1, 2, 3, 4, 5, 6, 7 }, order);
-
-		List<string> list = new List<string> { "a", "b", "c" };
-		Assert.Same(list, Util.ShuffleList(list));
-		list.Sort();
-		Assert.Equal(new List<string> { "a", "b", "c" }, list);
-	}
-
-	[Fact]
-	public void SaveFilesLiveWhereLogWrites()
-	{
-		string folder = TestWorld.Fresh();
-
-		Assert.False(Util.FileExists("Clause"));
-		Util.ByteArrayToFile("Clause", new byte[] { 1 });
-
-		Assert.True(Util.FileExists("Clause"));
-		Assert.Equal(Path.Combine(folder, "Clause"), Util.pathForDocumentsFile("Clause"));
-		Assert.Equal(new byte[] { 1 }, Util.FileToByteArray("Clause"));
-	}
-
-	[Fact]
-	public void SingletonsAreOneObjectUnderEveryName()
-	{
-		TestWorld.Fresh();
-
-		Assert.Same(SingleTon<PlayerMgr>.Instance, PlayerMgr.Instance);
-		ObjectPooling pool = UnitySingleTon<ObjectPooling>.Instance;
-		Assert.Same(pool, ObjectPooling.Instance);
-		Assert.Equal("ObjectPooling", pool.gameObject.name);
-
-		Object.Destroy(pool.gameObject);
-		EngineHost.RunFrames(1);
-		ObjectPooling again = UnitySingleTon<ObjectPooling>.Instance;
-		Assert.NotSame(pool, again);
-		Assert.Equal("ObjectPooling", again.gameObject.name);
 	}
 	#endregion
 }

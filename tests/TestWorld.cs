@@ -37,6 +37,36 @@ public static class TestWorld
 	}
 
 	/// <summary>
+	/// What the action prints to the console: the stand-ins print what the device or service would do.
+	/// </summary>
+	public static string Printed(Action action)
+	{
+		TextWriter console = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		try
+		{
+			action();
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return output.ToString();
+	}
+
+	/// <summary>
+	/// A panel of the missing scene with the named children its Initialize binds.
+	/// </summary>
+	public static GameObject Panel(string name, params string[] children)
+	{
+		GameObject panel = new GameObject(name);
+		foreach (string child in children)
+			new GameObject(child).transform.parent = panel.transform;
+		return panel;
+	}
+
+	/// <summary>
 	/// Writes one table the way the shipped ones are made; every table the test does not write is missing.
 	/// </summary>
 	public static void UseTables(string table, string csv)

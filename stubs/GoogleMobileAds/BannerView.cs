@@ -15,7 +15,10 @@ namespace GoogleMobileAds.Api
         private AdPosition m_Position;
 
         public event EventHandler<EventArgs> OnAdLoaded;
+        // A load never fails here, so this is never raised.
+#pragma warning disable 67
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+#pragma warning restore 67
 
         public BannerView(string adUnitId, AdSize adSize, AdPosition position)
         {

@@ -16,7 +16,10 @@ namespace GoogleMobileAds.Api
         private string m_AdUnitId;
         private bool m_Loaded;
 
+        // A load never fails here, so this is never raised.
+#pragma warning disable 67
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+#pragma warning restore 67
         public event EventHandler<Reward> OnAdRewarded;
         public event EventHandler<EventArgs> OnAdClosed;
 

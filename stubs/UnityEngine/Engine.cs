@@ -620,6 +620,7 @@ namespace UnityEngine
                 }
                 Sweep();
 
+                Console.WriteLine("Scene: " + operation.m_Scene);
                 GameObject go = new GameObject(operation.m_Scene);
                 operation.m_Done = true;
                 go.AddComponent(s_Scenes[operation.m_Scene]);

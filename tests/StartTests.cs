@@ -1,0 +1,61 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The start path through the engine stand-in, as the player runs it: from 00.Empty on the shipped tables.
+/// </summary>
+public class StartTests
+{
+	/// <summary>
+	/// One run of the player over the given data folder; returns what it printed.
+	/// </summary>
+	static string Run(string folder, params string[] options)
+	{
+		EngineHost.Reset();
+		foreach (Type type in new Type[] { typeof(PlayerMgr), typeof(DBMgr), typeof(GPGSMgr), typeof(UIActiveMgr) })
+			TestWorld.ResetSingleTon(type);
+
+		string[] args = options.Length > 0 ? options : new string[] { "30", "--data", folder };
+		return TestWorld.Printed(delegate { Program.Main(args); });
+	}
+
+	[Fact]
+	public void FirstRunSeesTheStoryAndSavesItSecondRunSkipsIt()
+	{
+		string folder = TestWorld.Fresh();
+
+		string first = Run(folder);
+		Assert.Contains("Scene: 00.DataLoad", first);
+		Assert.Contains("Scene: 01.TitleScene", first);
+		Assert.Contains("Scene: 02.StoryScene", first);
+		Assert.Contains("Scene: 03.GameScene", first);
+		Assert.Equal(SceneType.Game, UnitySingleTon<SceneMgr>.Instance.NowScene);
+
+		// The save written on quit has the story marked seen.
+		TestWorld.ResetSingleTon(typeof(PlayerMgr));
+		SingleTon<PlayerMgr>.Instance.Initialize();
+		SingleTon<PlayerMgr>.Instance.AllLoad(Util.FileToByteArray("UserData"));
+		Assert.Equal(1, SingleTon<PlayerMgr>.Instance.Story);
+
+		string second = Run(folder);
+		Assert.Contains("Scene: 01.TitleScene", second);
+		Assert.DoesNotContain("Scene: 02.StoryScene", second);
+		Assert.Contains("Scene: 03.GameScene", second);
+	}
+
+	[Fact]
+	public void KoreanFirstRunGoesToTheTermsUnlessTheyWereAccepted()
+	{
+		string folder = TestWorld.Fresh();
+
+		string first = Run(folder, "1", "--data", folder, "--language", "Korean");
+		Assert.Contains("Scene: 00.ClauseScene", first);
+		Assert.DoesNotContain("Scene: 00.DataLoad", first);
+
+		Util.ByteArrayToFile("Clause", new byte[] { 1 });
+		string second = Run(folder, "1", "--data", folder, "--language", "Korean");
+		Assert.DoesNotContain("Scene: 00.ClauseScene", second);
+		Assert.Contains("Scene: 00.DataLoad", second);
+	}
+}
