@@ -66,11 +66,6 @@ public class AdMovieHelper : UnitySingleTon<AdMovieHelper>
     /// </summary>
     private void HandleAdRewarded(object sender, Reward args)
     {
-        // The SDK's video object outlives this helper, so a destroyed helper still hears its
-        // events; only the live one pays.
-        if (this == null)
-            return;
-
         switch (SingleTon<PlayerMgr>.Instance.AdsType)
         {
             case AdsRewardType.X2Speed:

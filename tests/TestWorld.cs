@@ -18,6 +18,8 @@ public static class TestWorld
 		EngineHost.Reset();
 		foreach (Type type in new Type[] { typeof(PlayerMgr), typeof(DBMgr), typeof(GPGSMgr), typeof(UIActiveMgr) })
 			ResetSingleTon(type);
+		// The ad SDK's one video object outlives the engine's objects; a new run starts with none.
+		typeof(GoogleMobileAds.Api.RewardBasedVideoAd).GetField("s_Instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
 		string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(folder);
 		EngineHost.SetDataFolder(folder);

@@ -11,7 +11,7 @@ namespace GoogleMobileAds.Api
 {
     public class RewardBasedVideoAd
     {
-        private static readonly RewardBasedVideoAd s_Instance = new RewardBasedVideoAd();
+        private static RewardBasedVideoAd s_Instance;
 
         private string m_AdUnitId;
         private bool m_Loaded;
@@ -29,7 +29,12 @@ namespace GoogleMobileAds.Api
 
         public static RewardBasedVideoAd Instance
         {
-            get { return s_Instance; }
+            get
+            {
+                if (s_Instance == null)
+                    s_Instance = new RewardBasedVideoAd();
+                return s_Instance;
+            }
         }
 
         public void LoadAd(AdRequest request, string adUnitId)
