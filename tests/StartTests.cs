@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using Xunit;
 
@@ -12,10 +11,7 @@ public class StartTests
 	/// </summary>
 	static string Run(string folder, params string[] options)
 	{
-		EngineHost.Reset();
-		foreach (Type type in new Type[] { typeof(PlayerMgr), typeof(DBMgr), typeof(GPGSMgr), typeof(UIActiveMgr) })
-			TestWorld.ResetSingleTon(type);
-
+		TestWorld.NewRun();
 		string[] args = options.Length > 0 ? options : new string[] { "30", "--data", folder };
 		return TestWorld.Printed(delegate { Program.Main(args); });
 	}

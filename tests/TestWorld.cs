@@ -15,17 +15,25 @@ public static class TestWorld
 
 	public static string Fresh()
 	{
-		EngineHost.Reset();
-		foreach (Type type in new Type[] { typeof(PlayerMgr), typeof(DBMgr), typeof(GPGSMgr), typeof(UIActiveMgr) })
-			ResetSingleTon(type);
-		// The ad SDK's one video object outlives the engine's objects; a new run starts with none.
-		typeof(GoogleMobileAds.Api.RewardBasedVideoAd).GetField("s_Instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+		NewRun();
 		string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(folder);
 		EngineHost.SetDataFolder(folder);
 		EngineHost.ResourcesPath = DefaultResources;
 		m_Tables = null;
 		return folder;
+	}
+
+	/// <summary>
+	/// What a new start of the player begins with: no objects, new game singletons, no ad video object
+	/// (the SDK's one video object outlives the engine's objects). The data folder is kept.
+	/// </summary>
+	public static void NewRun()
+	{
+		EngineHost.Reset();
+		foreach (Type type in new Type[] { typeof(PlayerMgr), typeof(DBMgr), typeof(GPGSMgr), typeof(UIActiveMgr) })
+			ResetSingleTon(type);
+		typeof(GoogleMobileAds.Api.RewardBasedVideoAd).GetField("s_Instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
 	}
 
 	/// <summary>
