@@ -10,11 +10,10 @@ using System.Reflection;
 /// </summary>
 public class DBMgr : SingleTon<DBMgr>
 {
-    // DBItem, DBSkill and DBEtc rows have no name column: the name is the text whose id is this
+    // DBItem and DBSkill rows have no name column: the name is the text whose id is this
     // base plus the row's Index, filled in by LanguageSetting.
     const int ItemNameText = 1000002000;
     const int SkillNameText = 1000003000;
-    const int EtcNameText = 1000004000;
 
     private DBAll m_DBAll;
     private Language m_Language;
@@ -68,9 +67,6 @@ public class DBMgr : SingleTon<DBMgr>
 
         foreach (IDB idb in m_DBAll.Db[typeof(DBSkill)].Values)
             ((DBSkill)idb).Name = GetText(SkillNameText + idb.Index);
-
-        foreach (IDB idb in m_DBAll.Db[typeof(DBEtc)].Values)
-            ((DBEtc)idb).Name = GetText(EtcNameText + idb.Index);
     }
 
     public string GetText(int index)

@@ -43,8 +43,8 @@ public class EffectMgr : UnitySingleTon<EffectMgr>
     }
 
     /// <summary>
-    /// Attached to parent (the unit's hp dummy) for duration seconds of game time, the same clock
-    /// the stun itself runs on.
+    /// Attached to parent (the unit's hp dummy) for duration seconds of real time, the clock that
+    /// moves PlayerMgr.GameTime, which the stun itself runs on.
     /// </summary>
     public void Stun(string effectName, GameObject parent, Vector3 scale, float duration)
     {
@@ -55,7 +55,7 @@ public class EffectMgr : UnitySingleTon<EffectMgr>
 
         EffectDelete delete = Part<EffectDelete>(effect);
         delete.DeleteTime = duration;
-        delete.IsRealTime = false;
+        delete.IsRealTime = true;
     }
 
     /// <summary>

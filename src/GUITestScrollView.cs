@@ -6,7 +6,9 @@ using UnityEngine;
 /// <summary>
 /// List controller of a reuse scroll view. It holds the rows' data; the cells are the
 /// UIReuseScrollViewCell objects under this object, and the cell at position i shows data item i.
-/// Cells past the end of the data are left as they are.
+/// A cell past the end of the data is hidden; when the data has more rows than cells, the last cell
+/// is copied under the same parent for each extra row, one step further (the step between the last
+/// two cells).
 /// </summary>
 public class GUITestScrollView : MonoBehaviour
 {
@@ -21,25 +23,21 @@ public class GUITestScrollView : MonoBehaviour
         {
             m_ListData = value;
 
-            UIReuseScrollViewCell[] cells = GetComponentsInChildren<UIReuseScrollViewCell>();
-            for (int i = 0; i < cells.Length && i < m_ListData.Count; i++)
-            {
-                cells[i].UpdateData(m_ListData[i]);
-            }
+            UIReuseScrollViewCell[] cells = Cells();
+            for (int i = 0; i < cells.Length; i++)
+                Show(cells, i);
         }
     }
 
     /// <summary>
-    /// Appends a row; the cell at its position, if there is one, is given the data at once.
+    /// Appends a row; the cell at its position is given the data at once.
     /// </summary>
     public void Add(IReuseCellData data)
     {
         m_ListData.Add(data);
 
-        UIReuseScrollViewCell[] cells = GetComponentsInChildren<UIReuseScrollViewCell>();
-        int index = m_ListData.Count - 1;
-        if (index < cells.Length)
-            cells[index].UpdateData(data);
+        UIReuseScrollViewCell[] cells = Cells();
+        Show(cells, m_ListData.Count - 1);
     }
 
     /// <summary>
@@ -49,6 +47,10 @@ public class GUITestScrollView : MonoBehaviour
     public void RemoveAll()
     {
         m_ListData = new List<IReuseCellData>();
+
+        UIReuseScrollViewCell[] cells = Cells();
+        for (int i = 0; i < cells.Length; i++)
+            Show(cells, i);
     }
 
     public IEnumerable GetListData()
@@ -79,5 +81,41 @@ public class GUITestScrollView : MonoBehaviour
             if (method != null)
                 method.Invoke(cells[i], args);
         }
+    }
+
+    /// <summary>
+    /// Every cell, hidden ones too, with a copy of the last cell made for each row that has none.
+    /// </summary>
+    private UIReuseScrollViewCell[] Cells()
+    {
+        List<UIReuseScrollViewCell> cells = new List<UIReuseScrollViewCell>(GetComponentsInChildren<UIReuseScrollViewCell>(true));
+        while (cells.Count > 0 && cells.Count < m_ListData.Count)
+        {
+            Transform last = cells[cells.Count - 1].transform;
+            Vector3 step = Vector3.zero;
+            if (cells.Count > 1)
+                step = last.localPosition - cells[cells.Count - 2].transform.localPosition;
+
+            GameObject copy = Instantiate(last.gameObject) as GameObject;
+            copy.transform.parent = last.parent;
+            copy.transform.localPosition = last.localPosition + step;
+            copy.transform.localScale = last.localScale;
+            cells.Add(copy.GetComponent<UIReuseScrollViewCell>());
+        }
+
+        return cells.ToArray();
+    }
+
+    /// <summary>
+    /// The cell at index shows its row, or is hidden when the data has none for it.
+    /// </summary>
+    private void Show(UIReuseScrollViewCell[] cells, int index)
+    {
+        if (index >= cells.Length)
+            return;
+
+        cells[index].gameObject.SetActive(index < m_ListData.Count);
+        if (index < m_ListData.Count)
+            cells[index].UpdateData(m_ListData[index]);
     }
 }

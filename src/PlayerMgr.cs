@@ -696,19 +696,18 @@ public sealed class PlayerMgr : SingleTon<PlayerMgr>
             return false;
         }
 
-        celldata.HaveSoldier = celldata.HaveSoldier - celldata.EnchantNeedSoldier;
-        
         bool success = false;
 
         success = SetGoods(GoodsType.Honor, SpendType.Minus, celldata.EnchantPrice);
         
         if (success) {
+            celldata.HaveSoldier = celldata.HaveSoldier - celldata.EnchantNeedSoldier;
             celldata.Enchant = celldata.Enchant + 1;
             UIMgr.Instance.SoldierStatus.Refresh(true);
-        }
 
-        string str = SingleTon<DBMgr>.Instance.GetText(1000000808) + "[92FF92FF] +" + celldata.Enchant.ToString();
-        UIMgr.Instance.SystemCommentPopup.SetActive(true, str);
+            string str = SingleTon<DBMgr>.Instance.GetText(1000000808) + "[92FF92FF] +" + celldata.Enchant.ToString();
+            UIMgr.Instance.SystemCommentPopup.SetActive(true, str);
+        }
 
 
         UIMgr.Instance.Popup.SetActive(false, string.Empty, null, UiYesNoPopupType.None);

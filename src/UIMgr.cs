@@ -470,9 +470,6 @@ public sealed class UIMgr : UnitySingleTon<UIMgr>
         {
             cover.SetCover(true);
         }
-        // Throws KeyNotFoundException for ContentsState.None or any state without a bottom button;
-        // OnClickSprite can reach here with None when a clicked name matches no case, such as
-        // "World Box Sprite".
         BottomSpriteGroup[state].SetCover(false);
 
         // The Item panel is switched off on every tab change except to Item itself, so it is never
@@ -537,8 +534,9 @@ public sealed class UIMgr : UnitySingleTon<UIMgr>
     }
 
     /// <summary>
-    /// Panel and popup buttons return early without the touch sound or a tab change; only tab
-    /// buttons and unmatched names fall through to the sound and SetContentsState.
+    /// Panel and popup buttons return early without the touch sound or a tab change; the world box
+    /// (paid by NewBehaviourScript's raycast) only sounds; tab buttons and unmatched names fall
+    /// through to the sound and SetContentsState.
     /// </summary>
     void OnClickSprite(GameObject ptr)
     {
@@ -622,11 +620,10 @@ public sealed class UIMgr : UnitySingleTon<UIMgr>
                     PlayerInfo.SetActive(true, false);
                     return;
                 }
-            // Falls through with state still None, so SetContentsState is reached with None and
-            // its isDefault guards decide whether the cover lookup runs.
             case "World Box Sprite":
                 {
-                    break;
+                    UnitySingleTon<SoundMgr>.Instance.PlayOneShot(SoundType.Button_Touch);
+                    return;
                 }
             case "Quest Sprite":
                 {

@@ -4,6 +4,6 @@ using UnityEngine;
 /// The scrolling part of a reuse scroll view, on the same object as its GUITestScrollView. Turning
 /// it off (enabled = false) locks the list in place; the quest list stays locked until Tuto_5.
 /// </summary>
-public class UIReuseScrollView : MonoBehaviour
+public class UIReuseScrollView : UIScrollView
 {
 }

@@ -16,7 +16,11 @@ public class UnitySingleTon<T> : MonoBehaviour where T : MonoBehaviour
             if (m_Instance == null)
             {
                 GameObject go = GameObject.Find(typeof(T).Name);
+                if (go == null)
+                    go = new GameObject(typeof(T).Name);
                 m_Instance = go.GetComponent<T>();
+                if (m_Instance == null)
+                    m_Instance = go.AddComponent<T>();
                 DontDestroyOnLoad(go);
             }
 

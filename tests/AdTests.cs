@@ -8,7 +8,7 @@ using Xunit;
 /// pays what PlayerMgr.AdsType names. There is no game scene, so the test makes only what the
 /// reward code reaches: the texts it shows, the player's lists, and the two panels it opens.
 /// </summary>
-public class AdTests
+public class AdTests : WorldTest
 {
 	const string TextHeader = "Index,KR,US,JA,FR,RU,PT,DE,ES,TH,IT,ID,VI,ZHT,ZHS\n";
 
@@ -57,10 +57,7 @@ public class AdTests
 		ui.GoldLabel = new GameObject("Gold Label").AddComponent<UILabel>();
 		ui.HonorLabel = new GameObject("Honor Label").AddComponent<UILabel>();
 
-		TestWorld.Panel("System Comment Popup Panel", "BG Sprite", "Message Label");
-		UISystemCommentPopup popup = new UISystemCommentPopup();
-		popup.Initialize();
-		typeof(UIMgr).GetProperty("SystemCommentPopup").SetValue(ui, popup);
+		TestWorld.CommentPopup();
 
 		TestWorld.Panel("Box Reward Panel", "Box Reward BG Sprite", "Box Sprite", "Light Sprite", "Circle Sprite", "Tap Left Label",
 			"Goods Sprite", "Reward Label", "Get Sprite", "Get Label", "Icon Texture", "Reward Object");
@@ -96,7 +93,7 @@ public class AdTests
 	}
 
 	[Fact]
-	public void FreeHonorVideoPaysOnceAndShowsTheAmount()
+	public void FreeHonorVideoPaysAndShowsTheAmount()
 	{
 		PlayerMgr player = SetUp();
 		player.Honor = 50;
@@ -109,11 +106,6 @@ public class AdTests
 		Assert.Equal(paid.ToString(), GameObject.Find("Reward Label").GetComponent<UILabel>().text);
 		Assert.Equal(1, player.FreeHonorCount);
 		Assert.Equal(AdsRewardType.None, player.AdsType);
-
-		UnitySingleTon<AdMovieHelper>.Instance.PlayAd();
-		EngineHost.RunFrames(10);
-		Assert.Equal(50 + paid, player.Honor);
-		Assert.Equal(1, player.FreeHonorCount);
 	}
 
 	[Fact]

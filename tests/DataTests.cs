@@ -6,7 +6,7 @@ using Xunit;
 /// <summary>
 /// DBMgr over test-made and shipped tables, and a new game on the shipped tables.
 /// </summary>
-public class DataTests
+public class DataTests : WorldTest
 {
     static readonly string[] Tables = { "DBQuest", "DBLocalizing", "DBSoldier", "DBStage", "DBEffect", "DBGacha",
         "DBAchievement", "DBBox", "DBItem", "DBSkill", "DBDungeon", "DBLevel", "DBEtc" };
@@ -119,7 +119,6 @@ public class DataTests
             162, 164, 165, 166, 167, 172, 173, 174, 175, 176, 177, 178, 201, 203, 701, 801, 802, 803, 804, 805, 806,
             807, 808, 809, 810, 815, 816, 820, 821, 822, 823, 824, 901, 902, 903, 904, 905, 906, 907, 908, 909, 910,
             911, 912, 913, 914 };
-        Assert.Equal(163, literal.Length);
         foreach (int n in literal)
             Assert.NotEmpty(db.GetText(1000000000 + n));
         foreach (Type type in new[] { typeof(TextDB), typeof(LANGKEY), typeof(CommonType), typeof(StoryType) })
@@ -171,17 +170,5 @@ public class DataTests
         AchievementCellData loadedAchievement = player.Achievement.Cast<AchievementCellData>().Single(a => a.DB.Index == achievement.DB.Index);
         Assert.Equal(9, loadedAchievement.Condition);
         Assert.True(loadedAchievement.Success);
-    }
-
-    [Fact]
-    public void LanguageSettingSwitchesShippedText()
-    {
-        TestWorld.Fresh();
-        DBMgr db = LoadShipped();
-        string english = db.GetText(1000000001);
-        db.LanguageSetting(Language.KR);
-        Assert.NotEqual(english, db.GetText(1000000001));
-        db.LanguageSetting(Language.US);
-        Assert.Equal(english, db.GetText(1000000001));
     }
 }

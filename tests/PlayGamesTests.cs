@@ -5,7 +5,7 @@ using Xunit;
 /// <summary>
 /// GPGSMgr against the Play Games stand-in, which prints what the service is asked to do.
 /// </summary>
-public class PlayGamesTests
+public class PlayGamesTests : WorldTest
 {
 	[Fact]
 	public void RevivalAchievementsAndScoresReachThePlatformOnlyWhenSignedIn()
@@ -53,10 +53,7 @@ public class PlayGamesTests
 		TestWorld.Panel("Small Loading Panel", "Object Panel", "Loading Sprite");
 		ui.SmallLoading = new UISmallLoading();
 		ui.SmallLoading.Initialize();
-		UILabel message = TestWorld.Panel("System Comment Popup Panel", "BG Sprite", "Message Label").transform.Find("Message Label").GetComponent<UILabel>();
-		UISystemCommentPopup popup = new UISystemCommentPopup();
-		popup.Initialize();
-		typeof(UIMgr).GetProperty("SystemCommentPopup").SetValue(ui, popup);
+		UILabel message = TestWorld.CommentPopup();
 
 		GPGSMgr gpgs = SingleTon<GPGSMgr>.Instance;
 		gpgs.InitializeGPGS();

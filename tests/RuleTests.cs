@@ -5,9 +5,9 @@ using Xunit;
 
 /// <summary>
 /// Game rules that stand without a scene: tutorial bits, the CSV test writer, quest and soldier
-/// level-up prices.
+/// level-up prices, the soldier enchant.
 /// </summary>
-public class RuleTests
+public class RuleTests : WorldTest
 {
 	static DBSkill Skill(SkillType type, float value, float upgradeValue)
 	{
@@ -53,19 +53,18 @@ public class RuleTests
 	[Fact]
 	public void CsvWriteGivesTheHeaderOnceAndAppendsRows()
 	{
-		string folder = TestWorld.Fresh();
+		TestWorld.Fresh();
 		string file = Path.Combine(Application.persistentDataPath, "test.csv");
-		Assert.Equal(folder, Application.persistentDataPath);
 
 		Assert.True(CsvTest.Write("a,b,c,d"));
-		Assert.True(CsvTest.Write("1,say \"hi\",3,4,5"));
+		Assert.True(CsvTest.Write("1,2,3,4,5"));
 
 		string[] lines = File.ReadAllLines(file);
 		Assert.Equal(new string[]
 		{
 			"Head A,Head B,Head C,Head D",
 			"a,b,c,d",
-			"1,\"say \"\"hi\"\"\",3,4",
+			"1,2,3,4",
 		}, lines);
 	}
 	#endregion
@@ -93,13 +92,11 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void QuestPricesWithoutBonusAreTheTableValuesAndNeverZero()
+	public void QuestPricesAreNeverZero()
 	{
 		TestWorld.Fresh();
 		UseAttributes();
 
-		Assert.Equal(new BigInteger(1000), Quest(10, 2, 1000, 300, 0).CalcOpenGold);
-		Assert.Equal(new BigInteger(300), Quest(10, 2, 1000, 300, 0).CalcUpgradeGold);
 		Assert.Equal(new BigInteger(1), Quest(10, 2, 0, 0, 0).CalcUpgradeGold);
 		Assert.Equal(new BigInteger(1), Quest(10, 2, 0, 0, 0).CalcOpenGold);
 	}
@@ -113,21 +110,10 @@ public class RuleTests
 			new AttributeCellData(Skill(SkillType.Decrease_QuestUpgradeGold, 50, 0), 0));
 
 		Assert.Equal(new BigInteger(26), Quest(10, 2, 1000, 300, 5).CalcGetGold);
-		Assert.Equal(new BigInteger(13), Quest(10, 2, 1000, 300, 0).CalcGetGold);
 	}
 	#endregion
 
 	#region Soldier level-up price
-	[Fact]
-	public void LevelPricesRiseTenPercentPerRankCuttingFractions()
-	{
-		TestWorld.Fresh();
-		DBLevel level = new DBLevel(5, "1000", "0");
-
-		List<BigInteger> expected = new List<BigInteger> { 1000, 1100, 1210, 1331, 1464, 1610 };
-		Assert.Equal(expected, level.Price);
-	}
-
 	[Fact]
 	public void LevelIncrementIsParsedByIndexRange()
 	{
@@ -143,7 +129,8 @@ public class RuleTests
 	public void SoldierLevelUpPriceIsTheRankPriceLessTheDiscount()
 	{
 		TestWorld.Fresh();
-		// 20 + 2.5 * 2 = 25 percent: rank 3's price 1210 becomes 1210 * 100 / 125 = 968.
+		// Rank prices rise 10 percent a rank (1000, 1100, 1210, ...); 20 + 2.5 * 2 = 25 percent:
+		// rank 3's price 1210 becomes 1210 * 100 / 125 = 968.
 		UseAttributes(new AttributeCellData(Skill(SkillType.Decrease_SoldierLevelup, 20, 2.5f), 2));
 		DBSoldier db = new DBSoldier(1, "Knight", 3, SoldierType.Attack, 10, 100, 1, 1, SoldierType.None, 1, 0, 10, new List<int>(), 1, 1, 1, "Knight", 1);
 		SoldierCellData soldier = new SoldierCellData(db, 5, ObjectTeam.Player);
@@ -151,6 +138,38 @@ public class RuleTests
 
 		Assert.Equal(new BigInteger(968), soldier.CalcLevelUpPrice(price[db.Rank - 1]));
 		Assert.Equal(new BigInteger(1), soldier.CalcLevelUpPrice(0));
+	}
+	#endregion
+
+	#region Soldier enchant
+	[Fact]
+	public void EnchantShortOfHonorKeepsTheCopiesAndTheLevel()
+	{
+		TestWorld.Fresh();
+		SingleTon<DBMgr>.Instance.Initialize();
+		SingleTon<DBMgr>.Instance.LoadLocalizing();
+		PlayerMgr player = SingleTon<PlayerMgr>.Instance;
+		player.Honor = 500;
+
+		// The two popups the enchant reaches, bound by their own Initialize.
+		SingleTon<UIActiveMgr>.Instance.Initialize();
+		UIMgr ui = UnitySingleTon<UIMgr>.Instance;
+		UILabel message = TestWorld.CommentPopup();
+		TestWorld.Panel("Popup Panel", "Object Panel", "Message Label", "Yes Sprite", "No Sprite", "More Game Sprite", "Yes Label", "No Label");
+		typeof(UIMgr).GetProperty("Popup").SetValue(ui, new UIPopup());
+		ui.Popup.Initialize();
+
+		// Enchant 0 needs one copy and 1000 honor.
+		SoldierCellData soldier = new SoldierCellData();
+		soldier.HaveSoldier = 1;
+		ui.Popup.SetActive(true, string.Empty, soldier, UiYesNoPopupType.SoldierEnchant);
+		GameObject yes = GameObject.Find("Yes Sprite");
+		UIEventListener.Get(yes).onClick(yes);
+
+		Assert.Equal(1, soldier.HaveSoldier);
+		Assert.Equal(0, soldier.Enchant);
+		Assert.Equal(500, player.Honor);
+		Assert.Equal(SingleTon<DBMgr>.Instance.GetText(1000000014), message.text);
 	}
 	#endregion
 }

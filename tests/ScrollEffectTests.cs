@@ -7,26 +7,29 @@ using Xunit;
 /// The reuse scroll view as the panels drive it, with a real achievement cell under it, and the
 /// effects EffectMgr places and clears.
 /// </summary>
-public class ScrollEffectTests
+public class ScrollEffectTests : WorldTest
 {
 	#region Scroll view
 	/// <summary>
-	/// A scroll view object with one AchievementCell under it, carrying the widgets its Awake binds
-	/// by name.
+	/// A scroll view object with AchievementCells under it, 100 apart, each carrying the widgets its
+	/// Awake binds by name.
 	/// </summary>
-	static GUITestScrollView ScrollWithCell(out AchievementCell cell)
+	static GUITestScrollView ScrollWithCells(int count)
 	{
 		GameObject view = new GameObject("Achievement Scroll View");
 		GUITestScrollView scroll = view.AddComponent<GUITestScrollView>();
 
-		GameObject row = new GameObject("Achievement Cell");
-		row.transform.parent = view.transform;
-		foreach (string name in new string[] { "Title Label", "Explain Label", "Reward Label" })
-			Child(row, name).AddComponent<UILabel>();
-		Child(row, "Icon Texture").AddComponent<UITexture>();
-		Child(row, "Reward Sprite").AddComponent<UISprite>();
-		Child(row, "Cover Sprite").AddComponent<UISprite>();
-		cell = row.AddComponent<AchievementCell>();
+		for (int i = 0; i < count; i++)
+		{
+			GameObject row = Child(view, "Achievement Cell");
+			row.transform.localPosition = new Vector3(0f, -100f * i, 0f);
+			foreach (string name in new string[] { "Title Label", "Explain Label", "Reward Label" })
+				Child(row, name).AddComponent<UILabel>();
+			Child(row, "Icon Texture").AddComponent<UITexture>();
+			Child(row, "Reward Sprite").AddComponent<UISprite>();
+			Child(row, "Cover Sprite").AddComponent<UISprite>();
+			row.AddComponent<AchievementCell>();
+		}
 		return scroll;
 	}
 
@@ -53,8 +56,8 @@ public class ScrollEffectTests
 	public void AddShowsTheRowAndAMethodCalledByNameRedrawsIt()
 	{
 		TestWorld.Fresh();
-		AchievementCell cell;
-		GUITestScrollView scroll = ScrollWithCell(out cell);
+		GUITestScrollView scroll = ScrollWithCells(1);
+		AchievementCell cell = scroll.GetComponentInChildren<AchievementCell>();
 
 		AchievementCellData data = Achievement("Hunter", 3);
 		scroll.RemoveAll();
@@ -70,20 +73,43 @@ public class ScrollEffectTests
 		var listed = from AchievementCellData row in scroll.GetListData() select row;
 		Assert.Same(data, listed.Single());
 
-		// With no rows left the cell is not called any more.
+		// With no rows left the cell is hidden and not called any more.
 		scroll.RemoveAll();
 		data.Condition = 9;
 		scroll.UpdateCellProgress("Refresh");
 		Assert.Empty(scroll.GetListData().Cast<IReuseCellData>());
-		Assert.Equal("Kill (7/10)", Label(cell, "Explain Label"));
+		Assert.False(cell.gameObject.activeSelf);
+		Assert.Equal("Kill (7/10)", cell.GetComponentsInChildren<UILabel>(true).First(l => l.name == "Explain Label").text);
+	}
+
+	[Fact]
+	public void ALongerListGetsACellPerRowAndAShorterOneHidesTheStaleCells()
+	{
+		TestWorld.Fresh();
+		GUITestScrollView scroll = ScrollWithCells(2);
+
+		List<IReuseCellData> rows = new List<IReuseCellData>();
+		foreach (string name in new string[] { "A", "B", "C", "D" })
+			rows.Add(Achievement(name, 1));
+		scroll.ReuseCellData = rows;
+		AchievementCell[] cells = scroll.GetComponentsInChildren<AchievementCell>();
+		Assert.Equal(new string[] { "A", "B", "C", "D" }, cells.Select(c => Label(c, "Title Label")));
+		Assert.Equal(new float[] { 0f, -100f, -200f, -300f }, cells.Select(c => c.transform.localPosition.y));
+
+		// A shorter list (a row sold or opened) leaves only its own rows shown.
+		scroll.ReuseCellData = rows.GetRange(0, 1);
+		Assert.Equal(new string[] { "A" }, scroll.GetComponentsInChildren<AchievementCell>().Select(c => Label(c, "Title Label")));
+		Assert.Equal(4, scroll.GetComponentsInChildren<AchievementCell>(true).Length);
+		scroll.Add(rows[3]);
+		Assert.Equal(new string[] { "A", "D" }, scroll.GetComponentsInChildren<AchievementCell>().Select(c => Label(c, "Title Label")));
 	}
 
 	[Fact]
 	public void ASharedListIsKeptAndRemoveAllLeavesItAlone()
 	{
 		TestWorld.Fresh();
-		AchievementCell cell;
-		GUITestScrollView scroll = ScrollWithCell(out cell);
+		GUITestScrollView scroll = ScrollWithCells(1);
+		AchievementCell cell = scroll.GetComponentInChildren<AchievementCell>();
 
 		List<IReuseCellData> shared = new List<IReuseCellData>();
 		shared.Add(Achievement("Shared", 1));

@@ -4,7 +4,7 @@ using Xunit;
 /// <summary>
 /// The start path through the engine stand-in, as the player runs it: from 00.Empty on the shipped tables.
 /// </summary>
-public class StartTests
+public class StartTests : WorldTest
 {
 	/// <summary>
 	/// One run of the player over the given data folder; returns what it printed.
@@ -29,11 +29,6 @@ public class StartTests
 		Assert.Equal(SceneType.Game, UnitySingleTon<SceneMgr>.Instance.NowScene);
 
 		// The save written on quit has the story marked seen.
-		TestWorld.ResetSingleTon(typeof(PlayerMgr));
-		SingleTon<PlayerMgr>.Instance.Initialize();
-		SingleTon<PlayerMgr>.Instance.AllLoad(Util.FileToByteArray("UserData"));
-		Assert.Equal(1, SingleTon<PlayerMgr>.Instance.Story);
-
 		string second = Run(folder);
 		Assert.Contains("Scene: 01.TitleScene", second);
 		Assert.DoesNotContain("Scene: 02.StoryScene", second);

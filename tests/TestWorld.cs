@@ -11,17 +11,28 @@ using Xunit;
 public static class TestWorld
 {
 	static readonly string DefaultResources = EngineHost.ResourcesPath;
+	static string m_Folder;
 	static string m_Tables;
 
 	public static string Fresh()
 	{
 		NewRun();
-		string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(folder);
-		EngineHost.SetDataFolder(folder);
+		m_Folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(m_Folder);
+		EngineHost.SetDataFolder(m_Folder);
 		EngineHost.ResourcesPath = DefaultResources;
 		m_Tables = null;
-		return folder;
+		return m_Folder;
+	}
+
+	/// <summary>
+	/// Removes the folder Fresh made, with the tables written into it.
+	/// </summary>
+	public static void RemoveFolder()
+	{
+		if (m_Folder != null && Directory.Exists(m_Folder))
+			Directory.Delete(m_Folder, true);
+		m_Folder = null;
 	}
 
 	/// <summary>
@@ -77,16 +88,39 @@ public static class TestWorld
 	}
 
 	/// <summary>
+	/// The game's message popup, bound by its own Initialize; returns its message label.
+	/// </summary>
+	public static UILabel CommentPopup()
+	{
+		UILabel message = Panel("System Comment Popup Panel", "BG Sprite", "Message Label").transform.Find("Message Label").GetComponent<UILabel>();
+		UISystemCommentPopup popup = new UISystemCommentPopup();
+		popup.Initialize();
+		typeof(UIMgr).GetProperty("SystemCommentPopup").SetValue(UnitySingleTon<UIMgr>.Instance, popup);
+		return message;
+	}
+
+	/// <summary>
 	/// Writes one table the way the shipped ones are made; every table the test does not write is missing.
 	/// </summary>
 	public static void UseTables(string table, string csv)
 	{
 		if (m_Tables == null)
 		{
-			m_Tables = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"), "Resources");
+			m_Tables = Path.Combine(m_Folder, "Resources");
 			Directory.CreateDirectory(Path.Combine(m_Tables, "DataBase"));
 			EngineHost.ResourcesPath = m_Tables;
 		}
 		File.WriteAllText(Path.Combine(m_Tables, "DataBase", table + ".txt"), Cryptography.EncryptAES256(csv));
+	}
+}
+
+/// <summary>
+/// Base of the test classes: after each test the folder TestWorld.Fresh made is removed.
+/// </summary>
+public abstract class WorldTest : IDisposable
+{
+	public void Dispose()
+	{
+		TestWorld.RemoveFolder();
 	}
 }

@@ -11,11 +11,6 @@ namespace FlatBuffers
             Inner = new Google.FlatBuffers.ByteBuffer(buffer);
         }
 
-        internal ByteBuffer(Google.FlatBuffers.ByteBuffer inner)
-        {
-            Inner = inner;
-        }
-
         public int Position
         {
             get { return Inner.Position; }

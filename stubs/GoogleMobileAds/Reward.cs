@@ -1,5 +1,5 @@
 // Stand-in for the Google Mobile Ads Unity plug-in's Reward (GoogleMobileAds.Api): the event data of
-// RewardBasedVideoAd.OnAdRewarded, the reward type and amount set for the ad unit.
+// RewardBasedVideoAd.OnAdRewarded. The game reads nothing of it, so it carries nothing here.
 
 using System;
 
@@ -7,8 +7,5 @@ namespace GoogleMobileAds.Api
 {
     public class Reward : EventArgs
     {
-        public string Type { get; set; }
-
-        public double Amount { get; set; }
     }
 }

@@ -1,8 +1,7 @@
 // Stand-in for the Google Mobile Ads Unity plug-in's RewardBasedVideoAd (GoogleMobileAds.Api): the one
 // rewarded-video object of the app (Instance), loaded for an ad unit and shown once per load. LoadAd
-// loads at once; Show plays the video to its end at once: it raises OnAdRewarded with the unit's
-// reward, then OnAdClosed, both before Show returns. A load never fails (OnAdFailedToLoad is never
-// raised).
+// loads at once; Show plays the video to its end at once: it raises OnAdRewarded, then OnAdClosed,
+// both before Show returns. A load never fails (OnAdFailedToLoad is never raised).
 
 using System;
 using UnityEngine;
@@ -58,12 +57,7 @@ namespace GoogleMobileAds.Api
             m_Loaded = false;
             Debug.Log("[Ads] rewarded video " + m_AdUnitId + " played to the end");
             if (OnAdRewarded != null)
-            {
-                Reward reward = new Reward();
-                reward.Type = "reward";
-                reward.Amount = 1;
-                OnAdRewarded(this, reward);
-            }
+                OnAdRewarded(this, new Reward());
             if (OnAdClosed != null)
                 OnAdClosed(this, EventArgs.Empty);
         }

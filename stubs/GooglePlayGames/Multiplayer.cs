@@ -16,8 +16,6 @@ namespace GooglePlayGames.BasicApi.Multiplayer
     {
         public enum ParticipantStatus
         {
-            Joined,
-            Left
         }
 
         public ParticipantStatus Status { get; private set; }
@@ -27,15 +25,10 @@ namespace GooglePlayGames.BasicApi.Multiplayer
         public string ParticipantId { get; private set; }
     }
 
+    // Only the call made here: a room never connects, so nothing else reaches the listener.
     public interface RealTimeMultiplayerListener
     {
-        void OnRoomSetupProgress(float percent);
         void OnRoomConnected(bool success);
-        void OnLeftRoom();
-        void OnParticipantLeft(Participant participant);
-        void OnPeersConnected(string[] participantIds);
-        void OnPeersDisconnected(string[] participantIds);
-        void OnRealTimeMessageReceived(bool isReliable, string senderId, byte[] data);
     }
 
     public interface IRealTimeMultiplayerClient

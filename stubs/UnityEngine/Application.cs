@@ -1,5 +1,5 @@
 // Stand-in for Unity's Application (UnityEngine): the data folders and language set by the host
-// (EngineHost), a desktop platform, and OpenURL/Quit printed instead of done.
+// (EngineHost), a desktop platform, and OpenURL printed instead of done.
 using System;
 
 namespace UnityEngine
@@ -39,11 +39,6 @@ namespace UnityEngine
         public static void OpenURL(string url)
         {
             Console.WriteLine("Application.OpenURL: " + url);
-        }
-
-        public static void Quit()
-        {
-            Console.WriteLine("Application.Quit");
         }
 
         public static void CancelQuit()

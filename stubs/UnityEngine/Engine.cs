@@ -19,7 +19,6 @@ namespace UnityEngine
         internal static List<MonoBehaviour> s_Scripts = new List<MonoBehaviour>();
         internal static List<Coroutine> s_Coroutines = new List<Coroutine>();
         internal static List<Object> s_PendingDestroy = new List<Object>();
-        internal static List<KeyValuePair<Object, float>> s_DelayedDestroy = new List<KeyValuePair<Object, float>>();
         internal static List<AsyncOperation> s_PendingScenes = new List<AsyncOperation>();
         internal static Dictionary<string, Type> s_Scenes = new Dictionary<string, Type>();
         private static Dictionary<string, int> s_ErrorCounts = new Dictionary<string, int>();
@@ -228,29 +227,17 @@ namespace UnityEngine
 
         // ---- destruction ----
 
-        internal static void Destroy(Object obj, float delay)
+        internal static void Destroy(Object obj)
         {
             if (obj == null)
                 return;
 
-            if (delay > 0f)
-                s_DelayedDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
-            else if (!s_PendingDestroy.Contains(obj))
+            if (!s_PendingDestroy.Contains(obj))
                 s_PendingDestroy.Add(obj);
         }
 
         internal static void ProcessDestroys()
         {
-            for (int i = 0; i < s_DelayedDestroy.Count; i++)
-            {
-                if (s_DelayedDestroy[i].Value <= Time.time + 0.00001f)
-                {
-                    Destroy(s_DelayedDestroy[i].Key, 0f);
-                    s_DelayedDestroy.RemoveAt(i);
-                    i--;
-                }
-            }
-
             bool any = false;
             while (s_PendingDestroy.Count > 0)
             {
@@ -332,47 +319,26 @@ namespace UnityEngine
 
         // ---- Instantiate ----
 
+        // Only GameObjects are instantiated here.
         internal static Object Clone(Object original)
         {
-            GameObject go = original as GameObject;
-            Component component = original as Component;
-            if (go == null && component != null)
-                go = component.m_GameObject;
-
-            if (go == null)
-            {
-                Object copy = (Object)original.ShallowCopy();
-                copy.m_Destroyed = false;
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
-
-            Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-            GameObject root = CopyTree(go, map);
+            GameObject go = (GameObject)original;
+            GameObject root = CopyTree(go);
             root.name = go.name + "(Clone)";
             root.m_Transform.localPosition = go.m_Transform.position;
             root.m_Transform.localEulerAngles = go.m_Transform.eulerAngles;
 
-            // References into the original hierarchy point into the copy.
-            foreach (Object copy in map.Values)
-            {
-                if (copy is Component && !(copy is Transform))
-                    Remap(copy, map);
-            }
-
             GoLive(root);
             RefreshActive(root);
-            return component != null ? map[component] : root;
+            return root;
         }
 
-        private static GameObject CopyTree(GameObject go, Dictionary<Object, Object> map)
+        private static GameObject CopyTree(GameObject go)
         {
             GameObject copy = new GameObject(go.name, true);
             copy.m_ActiveSelf = go.m_ActiveSelf;
             copy.tag = go.tag;
             copy.layer = go.layer;
-            map[go] = copy;
-            map[go.m_Transform] = copy.m_Transform;
 
             Transform from = go.m_Transform;
             copy.m_Transform.localPosition = from.localPosition;
@@ -389,35 +355,16 @@ namespace UnityEngine
                 clone.m_GameObject = copy;
                 clone.OnCopied();
                 copy.m_Components.Add(clone);
-                map[component] = clone;
             }
 
             for (int i = 0; i < from.m_Children.Count; i++)
             {
-                GameObject child = CopyTree(from.m_Children[i].m_GameObject, map);
+                GameObject child = CopyTree(from.m_Children[i].m_GameObject);
                 child.m_Transform.m_Parent = copy.m_Transform;
                 copy.m_Transform.m_Children.Add(child.m_Transform);
             }
 
             return copy;
-        }
-
-        private static void Remap(Object copy, Dictionary<Object, Object> map)
-        {
-            for (Type t = copy.GetType(); t != null && t != typeof(Component); t = t.BaseType)
-            {
-                FieldInfo[] fields = t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                for (int i = 0; i < fields.Length; i++)
-                {
-                    if (!typeof(Object).IsAssignableFrom(fields[i].FieldType))
-                        continue;
-
-                    object value = fields[i].GetValue(copy);
-                    Object replacement;
-                    if (value != null && map.TryGetValue((Object)value, out replacement))
-                        fields[i].SetValue(copy, replacement);
-                }
-            }
         }
 
         private static void GoLive(GameObject go)
@@ -661,7 +608,6 @@ namespace UnityEngine
                 s_Coroutines[i].m_Done = true;
             s_Coroutines.Clear();
             s_PendingDestroy.Clear();
-            s_DelayedDestroy.Clear();
             s_PendingScenes.Clear();
             s_ErrorCounts.Clear();
 

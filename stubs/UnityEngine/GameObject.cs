@@ -20,10 +20,6 @@ namespace UnityEngine
         private string m_Tag = "Untagged";
         private int m_Layer;
 
-        public GameObject() : this("GameObject")
-        {
-        }
-
         public GameObject(string name) : this(name, false)
         {
         }
@@ -160,16 +156,21 @@ namespace UnityEngine
             return null;
         }
 
-        // Only what exists: root first, depth first, active objects only.
+        // Only what exists: root first, depth first, active objects only unless includeInactive.
         public T[] GetComponentsInChildren<T>()
         {
+            return GetComponentsInChildren<T>(false);
+        }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
             List<T> result = new List<T>();
-            if (activeInHierarchy)
-                CollectInChildren(this, typeof(T), result);
+            if (includeInactive || activeInHierarchy)
+                CollectInChildren(this, typeof(T), result, includeInactive);
             return result.ToArray();
         }
 
-        private static void CollectInChildren<T>(GameObject go, Type type, List<T> result)
+        private static void CollectInChildren<T>(GameObject go, Type type, List<T> result, bool includeInactive)
         {
             for (int i = 0; i < go.m_Components.Count; i++)
             {
@@ -180,8 +181,8 @@ namespace UnityEngine
             List<Transform> children = go.m_Transform.m_Children;
             for (int i = 0; i < children.Count; i++)
             {
-                if (children[i].m_GameObject.m_ActiveSelf)
-                    CollectInChildren(children[i].m_GameObject, type, result);
+                if (includeInactive || children[i].m_GameObject.m_ActiveSelf)
+                    CollectInChildren(children[i].m_GameObject, type, result, includeInactive);
             }
         }
 

@@ -113,23 +113,6 @@ namespace UnityEngine
     public sealed class ParticleSystem : Component
     {
         private float m_Time;
-        private bool m_Playing;
-
-        public bool isPlaying
-        {
-            get { return m_Playing; }
-        }
-
-        public void Play()
-        {
-            m_Playing = true;
-            Console.WriteLine("ParticleSystem " + name + ": Play");
-        }
-
-        public void Stop()
-        {
-            m_Playing = false;
-        }
 
         public void Simulate(float t, bool withChildren, bool restart)
         {
@@ -154,13 +137,6 @@ namespace UnityEngine
         public void SetColor(string propertyName, Color color)
         {
             m_Colors[propertyName] = color;
-        }
-
-        public Color GetColor(string propertyName)
-        {
-            Color color;
-            m_Colors.TryGetValue(propertyName, out color);
-            return color;
         }
     }
 
@@ -198,7 +174,6 @@ namespace UnityEngine
     {
         private AudioClip m_Clip;
         private bool m_Loop;
-        private bool m_Playing;
 
         public AudioClip clip
         {
@@ -212,20 +187,9 @@ namespace UnityEngine
             set { m_Loop = value; }
         }
 
-        public bool isPlaying
-        {
-            get { return m_Playing; }
-        }
-
         public void Play()
         {
-            m_Playing = true;
             Console.WriteLine("AudioSource: Play " + (m_Clip == null ? "(no clip)" : m_Clip.name) + (m_Loop ? " (loop)" : ""));
-        }
-
-        public void PlayOneShot(AudioClip clip)
-        {
-            PlayOneShot(clip, 1f);
         }
 
         public void PlayOneShot(AudioClip clip, float volumeScale)
@@ -235,7 +199,7 @@ namespace UnityEngine
 
         public void Stop()
         {
-            m_Playing = false;
+            Console.WriteLine("AudioSource: Stop");
         }
     }
 
@@ -245,20 +209,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        private static int s_Width = 720;
-        private static int s_Height = 1280;
         private static ScreenOrientation s_Orientation = ScreenOrientation.Portrait;
         private static int s_SleepTimeout = SleepTimeout.SystemSetting;
-
-        public static int width
-        {
-            get { return s_Width; }
-        }
-
-        public static int height
-        {
-            get { return s_Height; }
-        }
 
         public static ScreenOrientation orientation
         {
@@ -272,10 +224,9 @@ namespace UnityEngine
             set { s_SleepTimeout = value; }
         }
 
+        // Nothing is drawn, so there is no screen size to keep.
         public static void SetResolution(int width, int height, bool fullscreen)
         {
-            s_Width = width;
-            s_Height = height;
         }
     }
 
@@ -295,11 +246,6 @@ namespace UnityEngine
         public static void Log(object message)
         {
             Console.WriteLine(message == null ? "Null" : message.ToString());
-        }
-
-        public static void LogWarning(object message)
-        {
-            Console.WriteLine("Warning: " + (message == null ? "Null" : message.ToString()));
         }
 
         public static void LogError(object message)

@@ -64,11 +64,6 @@ namespace UnityEngine
             return MemberwiseClone();
         }
 
-        public static Object Instantiate(Object original)
-        {
-            return Engine.Clone(original);
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Engine.Clone(original);
@@ -77,12 +72,7 @@ namespace UnityEngine
         // Takes effect at the end of the frame.
         public static void Destroy(Object obj)
         {
-            Engine.Destroy(obj, 0f);
-        }
-
-        public static void Destroy(Object obj, float t)
-        {
-            Engine.Destroy(obj, t);
+            Engine.Destroy(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)

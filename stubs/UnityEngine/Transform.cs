@@ -66,16 +66,6 @@ namespace UnityEngine
             get { return m_Parent == null ? this : m_Parent.root; }
         }
 
-        public int childCount
-        {
-            get { return m_Children.Count; }
-        }
-
-        public void SetParent(Transform parent)
-        {
-            SetParent(parent, true);
-        }
-
         public void SetParent(Transform parent, bool worldPositionStays)
         {
             Vector3 worldPosition = position;
