@@ -22,10 +22,7 @@ public class GUITestScrollView : MonoBehaviour
         set
         {
             m_ListData = value;
-
-            UIReuseScrollViewCell[] cells = Cells();
-            for (int i = 0; i < cells.Length; i++)
-                Show(cells, i);
+            ShowAll();
         }
     }
 
@@ -35,9 +32,7 @@ public class GUITestScrollView : MonoBehaviour
     public void Add(IReuseCellData data)
     {
         m_ListData.Add(data);
-
-        UIReuseScrollViewCell[] cells = Cells();
-        Show(cells, m_ListData.Count - 1);
+        Show(Cells(), m_ListData.Count - 1);
     }
 
     /// <summary>
@@ -47,10 +42,7 @@ public class GUITestScrollView : MonoBehaviour
     public void RemoveAll()
     {
         m_ListData = new List<IReuseCellData>();
-
-        UIReuseScrollViewCell[] cells = Cells();
-        for (int i = 0; i < cells.Length; i++)
-            Show(cells, i);
+        ShowAll();
     }
 
     public IEnumerable GetListData()
@@ -104,6 +96,13 @@ public class GUITestScrollView : MonoBehaviour
         }
 
         return cells.ToArray();
+    }
+
+    private void ShowAll()
+    {
+        UIReuseScrollViewCell[] cells = Cells();
+        for (int i = 0; i < cells.Length; i++)
+            Show(cells, i);
     }
 
     /// <summary>
