@@ -1,9 +1,8 @@
 // Stand-in for the rest of Unity's engine API the scripts touch (UnityEngine): Input (nothing is
 // pressed), Physics (nothing is hit), Camera (points map to themselves), Animator, ParticleSystem,
-// Material, renderers, audio (kept and printed, nothing is drawn or heard), colliders, Screen,
+// Material, renderers, audio (printed or ignored, nothing is drawn or heard), colliders, Screen,
 // SleepTimeout, Debug (printed to the console), WWW, PropertyAttribute and the enums.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -101,42 +100,25 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        private string m_State = "";
-
         public void Play(string stateName, int layer, float normalizedTime)
         {
-            m_State = stateName;
             Console.WriteLine("Animator " + name + ": Play " + stateName);
         }
     }
 
     public sealed class ParticleSystem : Component
     {
-        private float m_Time;
-
+        // Nothing is drawn, so there is no particle state to move on.
         public void Simulate(float t, bool withChildren, bool restart)
         {
-            m_Time = restart ? t : m_Time + t;
         }
     }
 
     public class Material : Object
     {
-        private Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
-
-        public Material()
-        {
-        }
-
-        public Material(Material source)
-        {
-            name = source.name;
-            m_Colors = new Dictionary<string, Color>(source.m_Colors);
-        }
-
+        // Nothing is drawn and nothing reads a colour back, so none is kept.
         public void SetColor(string propertyName, Color color)
         {
-            m_Colors[propertyName] = color;
         }
     }
 
@@ -144,7 +126,7 @@ namespace UnityEngine
     {
         private Material m_Material;
 
-        // A per-instance material, made on first use.
+        // A material made on first use; it keeps nothing, so a copied renderer may share it.
         public Material material
         {
             get
@@ -157,12 +139,6 @@ namespace UnityEngine
                 return m_Material;
             }
             set { m_Material = value; }
-        }
-
-        internal override void OnCopied()
-        {
-            if (m_Material != null)
-                m_Material = new Material(m_Material);
         }
     }
 
