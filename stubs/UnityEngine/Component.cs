@@ -57,6 +57,19 @@ namespace UnityEngine
         {
             return m_GameObject.GetComponentsInChildren<T>(includeInactive);
         }
+
+        // Self first, then each parent; only what exists.
+        public T GetComponentInParent<T>()
+        {
+            for (Transform t = transform; t != null; t = t.m_Parent)
+            {
+                Component found = t.m_GameObject.FindComponent(typeof(T));
+                if (found != null)
+                    return (T)(object)found;
+            }
+
+            return default(T);
+        }
     }
 
     public class Behaviour : Component

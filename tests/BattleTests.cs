@@ -1,0 +1,78 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// A battle on the shipped tables, driven only by the animation events of a unit's model.
+/// </summary>
+public class BattleTests : WorldTest
+{
+	/// <summary>
+	/// A unit as StageMgr.InstantiateObject makes one, from a model laid out as the art would be:
+	/// the bar and dummies, the portals on a base, and the animation events beside the Animator.
+	/// </summary>
+	static FSMObject Unit(SoldierCellData soldier, string name, params string[] more)
+	{
+		GameObject obj = TestWorld.Panel(soldier.DB.ModelName + name, "HP_Bar", "dummy_hit", "dummy_hp", "dummy_shadow", "dummy_e1", "Model");
+		foreach (string child in more)
+			new GameObject(child).transform.parent = obj.transform;
+		obj.transform.Find("HP_Bar").gameObject.AddComponent<UISlider>();
+		obj.transform.Find("Model").gameObject.AddComponent<Animator>();
+		obj.transform.Find("Model").gameObject.AddComponent<AnimatorCallBack>();
+		FSMObject fsmObj = obj.AddComponent<FSMObject>();
+		fsmObj.Initialize(soldier, null, false);
+		return fsmObj;
+	}
+
+	[Fact]
+	public void HitsFromTheAnimationFellTheEnemyBaseAndTheAttackEnds()
+	{
+		TestWorld.Fresh();
+		SingleTon<DBMgr>.Instance.Initialize();
+		SingleTon<DBMgr>.Instance.LoadDataBase();
+		PlayerMgr player = SingleTon<PlayerMgr>.Instance;
+		player.Initialize();
+		player.CreateDefaultData();
+		UnitySingleTon<ResourcesMgr>.Instance.Initialize();
+		UnitySingleTon<EffectMgr>.Instance.Initialize();
+		UnitySingleTon<BattleMgr>.Instance.Initialize();
+		// The coin a fallen foe drops carries its script, as the art's prefab does.
+		Resources.Load<GameObject>("Prefab/Gold Move").AddComponent<GoldMove>();
+		UnitySingleTon<ObjectPooling>.Instance.Initialize();
+		// What UIMgr.Initialize binds for a stage's end: the field box, the new-content marks and
+		// the box that drops when the stage gacha gives one.
+		UIMgr ui = UnitySingleTon<UIMgr>.Instance;
+		ui.WorldBoxSprite = new GameObject("World Box Sprite").AddComponent<UISprite>();
+		ui.NewAchievementSprite = new GameObject("New Achievement Sprite").AddComponent<UISprite>();
+		ui.NewDailyAchievementSprite = new GameObject("New Daily Achievement Sprite").AddComponent<UISprite>();
+		ui.NewBoxSprite = new GameObject("New Box Sprite").AddComponent<UISprite>();
+		ui.Box = new UIBox();
+		ui.Box.Initialize();
+		EngineHost.RunFrames(1);
+
+		FSMObject attacker = Unit((SoldierCellData)player.Soldier[0], "[player]");
+		FSMObject enemyBase = Unit(new SoldierCellData(SingleTon<DBMgr>.Instance.Get<DBSoldier>(5002), 1, ObjectTeam.Enemy), "[enemy]", "cfx-portal_open", "cfx-portal_close");
+		player.PlayerTeamObject.Add(attacker);
+		player.EnemyTeamObject.Add(enemyBase);
+		attacker.TargetObjectList.Add(enemyBase);
+		UnitySingleTon<StageMgr>.Instance.StageStart();
+		attacker.SetState(ObjectState.Attack);
+		AnimatorCallBack callBack = attacker.GetComponentInChildren<AnimatorCallBack>();
+
+		// A normal attack: attack ± 25 %, or a critical of at least 150 % of that.
+		BigInteger attack = attacker.NowStatus.Attack;
+		BigInteger before = enemyBase.HP;
+		callBack.Hit(1);
+		BigInteger lost = before - enemyBase.HP;
+		Assert.True(lost * 4 >= attack * 3);
+		Assert.True(lost * 4 <= attack * 5 || lost * 8 >= attack * 9);
+
+		for (int i = 0; i < 10000 && enemyBase.ObjState != ObjectState.Die; i++)
+			callBack.Hit(1);
+		Assert.Equal(ObjectState.Die, enemyBase.ObjState);
+		Assert.Equal(WinType.Win, UnitySingleTon<StageMgr>.Instance.WinLoseType);
+
+		callBack.AttackEnd();
+		Assert.Equal(ObjectState.Idle, attacker.ObjState);
+		Assert.Empty(attacker.TargetObjectList);
+	}
+}
