@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -10,14 +11,14 @@ public class BattleTests : WorldTest
 	/// A unit as StageMgr.InstantiateObject makes one, from a model laid out as the art would be:
 	/// the bar and dummies, the portals on a base, and the animation events beside the Animator.
 	/// </summary>
-	static FSMObject Unit(SoldierCellData soldier, string name, params string[] more)
+	static FSMObject Unit(SoldierCellData soldier, string name, params string[] portals)
 	{
-		GameObject obj = TestWorld.Panel(soldier.DB.ModelName + name, "HP_Bar", "dummy_hit", "dummy_hp", "dummy_shadow", "dummy_e1", "Model");
-		foreach (string child in more)
-			new GameObject(child).transform.parent = obj.transform;
+		string[] children = { "HP_Bar", "dummy_hit", "dummy_hp", "dummy_shadow", "dummy_e1", "Model" };
+		GameObject obj = TestWorld.Panel(soldier.DB.ModelName + name, children.Concat(portals).ToArray());
 		obj.transform.Find("HP_Bar").gameObject.AddComponent<UISlider>();
-		obj.transform.Find("Model").gameObject.AddComponent<Animator>();
-		obj.transform.Find("Model").gameObject.AddComponent<AnimatorCallBack>();
+		GameObject model = obj.transform.Find("Model").gameObject;
+		model.AddComponent<Animator>();
+		model.AddComponent<AnimatorCallBack>();
 		FSMObject fsmObj = obj.AddComponent<FSMObject>();
 		fsmObj.Initialize(soldier, null, false);
 		return fsmObj;
