@@ -26,9 +26,9 @@ public enum ObjectState
 
 public enum ObjectTeam
 {
-    None,
     Player,
     Enemy,
+    None,
 }
 
 /// <summary>

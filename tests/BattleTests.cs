@@ -20,7 +20,10 @@ public class BattleTests : WorldTest
 		model.AddComponent<Animator>();
 		model.AddComponent<AnimatorCallBack>();
 		FSMObject fsmObj = obj.AddComponent<FSMObject>();
-		fsmObj.Initialize(soldier, null, false);
+		if (soldier.DB.AttackType == SoldierType.Attack)
+			fsmObj.Initialize(soldier, null, false);
+		else
+			fsmObj.Initialize(soldier, obj.GetComponent<SkinnedMeshRenderer>().material, true);
 		return fsmObj;
 	}
 
@@ -66,6 +69,16 @@ public class BattleTests : WorldTest
 		BigInteger lost = before - enemyBase.HP;
 		Assert.True(lost * 4 >= attack * 3);
 		Assert.True(lost * 4 <= attack * 5 || lost * 8 >= attack * 9);
+
+		// One of the player's soldiers falls while the base targets it: its death event takes it
+		// out of the base's targets and starts its revival clock from its table row.
+		FSMObject fallen = Unit((SoldierCellData)player.Soldier[1], "[player]");
+		player.PlayerTeamObject.Add(fallen);
+		enemyBase.TargetObjectList.Add(fallen);
+		fallen.GetComponentInChildren<AnimatorCallBack>().Die();
+		EngineHost.RunFrames(2);
+		Assert.Equal(fallen.Soldier.DB.RevivalTime, fallen.Soldier.RevivalTime);
+		Assert.DoesNotContain(fallen, enemyBase.TargetObjectList);
 
 		for (int i = 0; i < 10000 && enemyBase.ObjState != ObjectState.Die; i++)
 			callBack.Hit(1);
