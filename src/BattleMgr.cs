@@ -34,12 +34,16 @@ public class BattleMgr : UnitySingleTon<BattleMgr>
 		if( fsmobj.ObjState == ObjectState.Die ) return;
 
 		// Stun and Captivate end only when GameTime passes DeBuffTime. Until then the unit keeps
-		// that state and does not walk, though the checks below still run.
+		// that state and neither walks nor takes a target.
 		if( fsmobj.ObjState == ObjectState.Stun || fsmobj.ObjState == ObjectState.Captivate )
 		{
 			if( fsmobj.DeBuffTime < SingleTon<PlayerMgr>.Instance.GameTime )
 			{
 				fsmobj.SetState(ObjectState.Idle);
+			}
+			else
+			{
+				return;
 			}
 		}
 
@@ -69,6 +73,7 @@ public class BattleMgr : UnitySingleTon<BattleMgr>
 				fsmobj.WalkTarget = obj;
 				break;
 			}
+			break;
 		}
 
 		for(var i = 0 ; i < targetobjects.Count; i++)
@@ -512,14 +517,14 @@ public class BattleMgr : UnitySingleTon<BattleMgr>
 	}
 		
 	/// <summary>
-	/// Rolls damage as attack * atkPercent, then shifts it up or down by a random 0..25 percent,
-	/// splits it across hitCnt hits, and applies the skill and critical multipliers. Example:
-	/// attack 1000, atkPercent 3, rd 10 gives 3000 plus or minus 300, and hitCnt 3 then gives 1100
-	/// or 900 per hit. A hitCnt of 0 divides by zero.
+	/// Rolls damage as attack * atkPercent / 100, then shifts it up or down by a random 0..25
+	/// percent, splits it across hitCnt hits, and applies the skill and critical multipliers.
+	/// Example: attack 1000, atkPercent 300, rd 10 gives 3000 plus or minus 300, and hitCnt 3 then
+	/// gives 1100 or 900 per hit. A hitCnt of 0 divides by zero.
 	/// </summary>
 	private void DamageCalc(BigInteger attack, int atkPercent, int hitCnt, bool critical, int criticalDamagePercent, int skillDamagePercent, ref BigInteger damage, ref string damagetext)
 	{
-		damage = attack * atkPercent;
+		damage = attack * atkPercent / 100;
 		int rd = Constant.staticRandom.Next(0,26);
 		var gap = ( damage * rd ) / 100;
 		if(Constant.staticRandom.Next(0,2) == 0)
@@ -531,9 +536,9 @@ public class BattleMgr : UnitySingleTon<BattleMgr>
 			damage = damage - gap;
 		}
 		damage = damage / hitCnt;
-		// An atkPercent of exactly 1 marks a normal attack, so SkillDamage is never applied to it.
-		// Skill calls pass skill.Value/100 in integer math, so a skill value below 200 also comes
-		// out as 1 and loses the bonus, and one below 100 gives 0 damage.
+		// atkPercent is the percent of attack dealt: skill calls pass skill.Value, so 150 deals one
+		// and a half times attack. A normal attack passes 100 and no SkillDamage, so the bonus
+		// below goes to skills alone.
 		if( atkPercent != 1 )
 		{
 			if( skillDamagePercent != 0 )
@@ -630,7 +635,7 @@ public class BattleMgr : UnitySingleTon<BattleMgr>
 						return false;
 					}
 					var target = fsmobject.TargetObjectList[0];
-					DamageCalc(fsmobject.NowStatus.Attack, (int)skill.Value/100, fsmobject.Soldier.DB.SkillHitCnt , critical, criticalDamagePercent, skillDamagePercent, ref damage, ref damagetext);
+					DamageCalc(fsmobject.NowStatus.Attack, (int)skill.Value, fsmobject.Soldier.DB.SkillHitCnt , critical, criticalDamagePercent, skillDamagePercent, ref damage, ref damagetext);
 					target.SetDamage( damage, damagetext );
 					UnitySingleTon<EffectMgr>.Instance.Play(dbEffect.Name, target.DummyHit.gameObject, target.CreateScale, true);
 				}break;
@@ -640,7 +645,7 @@ public class BattleMgr : UnitySingleTon<BattleMgr>
 					// The area skills hit every living non-tower foe with a single damage roll, so
 					// all of them take the same amount.
 					var targets = fsmobject.Soldier.Team == ObjectTeam.Player ? SingleTon<PlayerMgr>.Instance.EnemyTeamObject : SingleTon<PlayerMgr>.Instance.PlayerTeamObject;
-					DamageCalc(fsmobject.NowStatus.Attack, (int)skill.Value/100, fsmobject.Soldier.DB.SkillHitCnt , critical, criticalDamagePercent, skillDamagePercent, ref damage, ref damagetext);
+					DamageCalc(fsmobject.NowStatus.Attack, (int)skill.Value, fsmobject.Soldier.DB.SkillHitCnt , critical, criticalDamagePercent, skillDamagePercent, ref damage, ref damagetext);
 					foreach(var target in targets)
 					{
 						if(target.ObjState == ObjectState.Die) continue;
@@ -656,7 +661,7 @@ public class BattleMgr : UnitySingleTon<BattleMgr>
 					// Heals the living ally with the lowest HP percentage, while the break limits
 					// it to one target.
 					var objs = targets.Cast<FSMObject>().OrderBy( fsmObj => fsmObj.HpPercent);
-					DamageCalc(fsmobject.NowStatus.Attack, (int)skill.Value/100, fsmobject.Soldier.DB.SkillHitCnt , critical, criticalDamagePercent, skillDamagePercent,  ref damage, ref damagetext);
+					DamageCalc(fsmobject.NowStatus.Attack, (int)skill.Value, fsmobject.Soldier.DB.SkillHitCnt , critical, criticalDamagePercent, skillDamagePercent,  ref damage, ref damagetext);
 					foreach(var target in objs)
 					{
 						if(target.ObjState == ObjectState.Die) continue;
@@ -668,7 +673,7 @@ public class BattleMgr : UnitySingleTon<BattleMgr>
 				case SkillType.Heal_All:
 				{
 					var targets = fsmobject.Soldier.Team == ObjectTeam.Player ? SingleTon<PlayerMgr>.Instance.PlayerTeamObject : SingleTon<PlayerMgr>.Instance.EnemyTeamObject;
-					DamageCalc(fsmobject.NowStatus.Attack, (int)skill.Value/100, fsmobject.Soldier.DB.SkillHitCnt , critical, criticalDamagePercent, skillDamagePercent, ref damage, ref damagetext);
+					DamageCalc(fsmobject.NowStatus.Attack, (int)skill.Value, fsmobject.Soldier.DB.SkillHitCnt , critical, criticalDamagePercent, skillDamagePercent, ref damage, ref damagetext);
 					foreach(var target in targets)
 					{
 						if(target.ObjState == ObjectState.Die) continue;
@@ -745,9 +750,9 @@ public class BattleMgr : UnitySingleTon<BattleMgr>
 				return false;
 			}
 			var target = fsmobject.TargetObjectList[0];
-			// A normal attack uses atkPercent 1 and one hit, so its damage is only attack plus or
+			// A normal attack uses atkPercent 100 and one hit, so its damage is only attack plus or
 			// minus 25 percent, with a possible critical.
-			DamageCalc(fsmobject.NowStatus.Attack, 1, 1 , critical, criticalDamagePercent, skillDamagePercent, ref damage, ref damagetext);
+			DamageCalc(fsmobject.NowStatus.Attack, 100, 1 , critical, criticalDamagePercent, 0, ref damage, ref damagetext);
 			target.SetDamage( damage, damagetext );
 			// The Hit, HitShadow and Etc states only choose the anchor point of the effect: the
 			// hit, shadow or hp dummy.

@@ -66,10 +66,12 @@ public class CollectionCell : UIReuseScrollViewCell
 		
 		m_CellData = nData;
 		
-		// All backgrounds are hidden first, so a reused cell with fewer entries doesn't keep stale
-		// rank frames.
+		// All backgrounds are hidden first, and the icons past the entries, so a reused cell with
+		// fewer entries doesn't keep stale rank frames or icons that can be clicked.
 		for(int i = 0; i < m_IconBGTexture.Count; i++)
 			m_IconBGTexture[i].gameObject.SetActive(false);
+		for(int i = 0; i < m_IconTextures.Count; i++)
+			m_IconTextures[i].gameObject.SetActive(i < nData.DB.Count);
 		
 		// DB.Count must not exceed the seven icons bound in Awake.
 		for(int i =0; i < nData.DB.Count; i++)

@@ -88,7 +88,7 @@ public class FSMObject : FSMBase
             // casts truncate, so "1.255" still gives 125.
             if (level < 100)
             {
-                float temp = float.Parse(BigValue.S_Inc) * 100;
+                float temp = float.Parse(BigValue.S_Inc, System.Globalization.CultureInfo.InvariantCulture) * 100;
                
 
                 HP = (BigInteger)(soldier.DB.Hp * (int)temp / 100);

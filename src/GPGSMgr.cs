@@ -232,10 +232,10 @@ public class GPGSMgr : SingleTon<GPGSMgr>
             ISavedGameClient savedGameClient = PlayGamesPlatform.Instance.SavedGame;
             SavedGameMetadataUpdate.Builder builder = new SavedGameMetadataUpdate.Builder();
 
-            // The played time written is the clock time of day, so a save at 21:15 stores 21h15m.
-            // UseLongestPlaytime compares this value when versions conflict.
+            // The played time written is the clock time since year 1, so it grows with every save.
+            // UseLongestPlaytime compares this value when versions conflict, and the newest wins.
             builder = builder
-                .WithUpdatedPlayedTime(System.DateTime.Now.TimeOfDay)
+                .WithUpdatedPlayedTime(new System.TimeSpan(System.DateTime.Now.Ticks))
                 .WithUpdatedDescription("Saved game at " + System.DateTime.Now);
 
             SavedGameMetadataUpdate updatedMetadata = builder.Build();
@@ -251,7 +251,8 @@ public class GPGSMgr : SingleTon<GPGSMgr>
         }
     }
     /// <summary>
-    /// The spinner shown here is hidden only by OnSavedGameWritten.
+    /// The spinner shown here is hidden by OnSavedGameWritten, or by OnSavedGameOpenedToSave when
+    /// the open fails.
     /// </summary>
     public void SaveToCloud()
     {
@@ -294,14 +295,19 @@ public class GPGSMgr : SingleTon<GPGSMgr>
     }
 
     /// <summary>
-    /// On a failed open nothing is written and the spinner is left as it is.
+    /// On a failed open nothing is written; the save error is shown and the spinner hidden.
     /// </summary>
     private void OnSavedGameOpenedToSave(SavedGameRequestStatus status, ISavedGameMetadata game)
     {
         if (status == SavedGameRequestStatus.Success)
         {
             byte[] savedata = PlayerMgr.Instance.AllSaveBytes(true);
-            SaveGame(game, savedata, System.DateTime.Now.TimeOfDay);            
+            SaveGame(game, savedata, new System.TimeSpan(System.DateTime.Now.Ticks));            
+        }
+        else
+        {
+            UIMgr.Instance.SystemCommentPopup.SetActive(true, DBMgr.Instance.GetText((int)LANGKEY.ERROR_SAVE));
+            UIMgr.Instance.SmallLoading.SetActive(false);
         }
     }
 
@@ -333,7 +339,8 @@ public class GPGSMgr : SingleTon<GPGSMgr>
     }
 
     /// <summary>
-    /// The spinner shown here is hidden only by OnSavedGameDataRead.
+    /// The spinner shown here is hidden by OnSavedGameDataRead, or by OnSavedGameOpenedToRead when
+    /// the open fails.
     /// </summary>
     public void LoadFromCloud()
     {
@@ -359,13 +366,18 @@ public class GPGSMgr : SingleTon<GPGSMgr>
         }
     }
     /// <summary>
-    /// On a failed open no read is made and the spinner is left as it is.
+    /// On a failed open no read is made; the load error is shown and the spinner hidden.
     /// </summary>
     private void OnSavedGameOpenedToRead(SavedGameRequestStatus status, ISavedGameMetadata game)
     {
         if (status == SavedGameRequestStatus.Success)
         {
             LoadGameData(game);
+        }
+        else
+        {
+            UIMgr.Instance.SystemCommentPopup.SetActive(true, DBMgr.Instance.GetText((int)LANGKEY.ERROR_LOAD));
+            UIMgr.Instance.SmallLoading.SetActive(false);
         }
     }
 

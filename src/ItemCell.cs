@@ -91,7 +91,7 @@ public class ItemCell : UIReuseScrollViewCell
 
 		// At or above the skill's max level, both the name and the count show MAX instead of
 		// numbers.
-		if(m_CellData.Level >= skill.MaxLevel)
+		if(skill != null && m_CellData.Level >= skill.MaxLevel)
 		{
 			m_NameLabel.text = "Lv.MAX " + m_CellData.DB.Name;
 			m_NeedLabel.text = m_CellData.Count + "/MAX";

@@ -711,7 +711,7 @@ public sealed class PlayerMgr : SingleTon<PlayerMgr>
 
 
         UIMgr.Instance.Popup.SetActive(false, string.Empty, null, UiYesNoPopupType.None);
-        return true;
+        return success;
     }
 
     /// <summary>
@@ -2116,7 +2116,7 @@ public sealed class PlayerMgr : SingleTon<PlayerMgr>
     /// </summary>
     public bool IdleAction () {
         System.TimeSpan dateTime = GameTime - LogoutTime;
-        if ( dateTime.Minutes > 0 ) {
+        if ( dateTime.TotalMinutes >= 1 ) {
             Debug.Log(dateTime.Minutes);
             double second = 0;
             if ( dateTime.TotalSeconds >= (60 * 60 * 10) ) {
@@ -2141,7 +2141,7 @@ public sealed class PlayerMgr : SingleTon<PlayerMgr>
                 int add = 0;
                 // Each pass moves the stage 2 further while it stays within reach. Example: stage
                 // 30, reach 45 and ten passes end at 44, because 46 would exceed 45.
-                for ( int i = 0; i < dateTime.Minutes; i++ ) {
+                for ( int i = 0; i < dateTime.TotalMinutes; i++ ) {
                     int stage = prevStage + add + 2;
                     if ( stage > largestLevel ) {
                         break;
@@ -2175,7 +2175,7 @@ public sealed class PlayerMgr : SingleTon<PlayerMgr>
             
 
             string goldstr = Util.ParseString(gold);
-            string hour = dateTime.Hours.ToString();
+            string hour = ((int)dateTime.TotalHours).ToString();
             string minutes = dateTime.Minutes < 10 ? '0'+dateTime.Minutes.ToString() : dateTime.Minutes.ToString();
             string seconds = dateTime.Seconds < 10 ? '0'+dateTime.Seconds.ToString() : dateTime.Seconds.ToString();
             
@@ -2483,6 +2483,7 @@ public sealed class PlayerMgr : SingleTon<PlayerMgr>
         SoldierChangeTime = new DateTime(allData.SoldierChangeTime);
         FreeGoldTime = new DateTime(allData.FreeGoldTime);
         InitializeTime = new DateTime(allData.InitializeTime);
+        DailyBonusTime = new DateTime(allData.DailyBonusTime);
         PvpEnemyFreeChangeTime = new DateTime(allData.PvpEnemyFreeChangeTime);
         PvpStartTime = new DateTime(allData.PvpStartTime);
         RalviLorUserId = allData.RalviLorUserId;

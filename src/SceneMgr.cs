@@ -84,6 +84,7 @@ public sealed class SceneMgr : UnitySingleTon<SceneMgr>
 
             yield return null;
         }
+        NowScene = next;
     }
 
     /// <summary>

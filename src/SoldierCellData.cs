@@ -147,7 +147,7 @@ public class SoldierCellData : IReuseCellData {
 			// 1.237 gives 123. From level 100 on, the BigInteger multiplier BigInc is used
 			// instead.
 			if(level < 100) {
-				float calc = float.Parse(leveldb.S_Inc) * 100;
+				float calc = float.Parse(leveldb.S_Inc, System.Globalization.CultureInfo.InvariantCulture) * 100;
 				hp = DB.Hp * (int)calc / 100;
 				attack = DB.Attack * (int)calc / 100;
 			} else {
@@ -301,7 +301,8 @@ public class SoldierCellData : IReuseCellData {
 				}
 			}
 			// 팀레벨
-			addAttack += SingleTon<PlayerMgr>.Instance.SoldierTeamLevel * 10;
+			if(Team == ObjectTeam.Player)
+				addAttack += SingleTon<PlayerMgr>.Instance.SoldierTeamLevel * 10;
 			///////////////////////////////////////////////////////////////////////
 
 			// 군인 데미지 계산

@@ -204,6 +204,11 @@ public class Story : MonoBehaviour
         {
             LeanTween.delayedCall(3f, () =>
                 {
+                    // A skip during the wait has already left.
+                    if (IsOn)
+                    {
+                        return;
+                    }
                     IsOn = true;
                     SingleTon<PlayerMgr>.Instance.Story = 1;
                     UnitySingleTon<SceneMgr>.Instance.Go(SceneType.Game, true);

@@ -160,6 +160,8 @@ public class UIHelperPanel
          // Drops the pending auto-hide from an earlier show so a new message gets its full five
          // seconds.
          LeanTween.cancel(m_ActiveDelayed);
+         // Drops a fade-out still running from a hide, so it can't close this message.
+         LeanTween.cancel(m_PopupPanel.gameObject);
 
          // A callback not yet run from an earlier message is replaced here and never called.
          m_Complete = onComplete;

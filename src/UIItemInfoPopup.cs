@@ -164,8 +164,7 @@ public class UIItemInfoPopup : UIBase
          }
       }
 
-      // This branch reads dbSkill.MaxLevel without the null check above, so it relies on the skill
-      // lookup succeeding.
+      // Without a skill there is no max level, so the bar shows the count against the need.
       if (!isCollection)
       {
          // Count over needed count, capped at 1 so extra copies keep a full bar. 3 of 5 gives 0.6.
@@ -173,7 +172,7 @@ public class UIItemInfoPopup : UIBase
          float value = (float)m_CellData.Count / (float)m_CellData.NeedLevelUpItemCount;
          if (value > 1) value = 1;
 
-         if (m_CellData.Level >= dbSkill.MaxLevel)
+         if (dbSkill != null && m_CellData.Level >= dbSkill.MaxLevel)
          {
             m_EnchantNeedSlider.value = 1;
             m_EnchantValueLabel.text = string.Concat(m_CellData.Count, '/', "MAX");

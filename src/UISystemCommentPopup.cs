@@ -48,6 +48,7 @@ public class UISystemCommentPopup
             }
 
             m_PopupPanel.gameObject.SetActive(isActive);
+            m_PopupPanel.transform.localPosition = new Vector3(0f, m_PopupPanel.transform.localPosition.y, 0f);
             m_MessageLabel.text = message;
 
             m_BGSprite.transform.localScale = Vector3.zero;
@@ -67,7 +68,7 @@ public class UISystemCommentPopup
         else
         {
             // Does not deactivate the panel. It moves it off screen to x -4000, so Active stays
-            // true and the pending hide still runs.
+            // true and the pending hide still runs; the next message moves it back to x 0.
             m_PopupPanel.transform.localPosition = new Vector3(-4000f, m_PopupPanel.transform.localPosition.y, 0f);
         }
         return true;
