@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -53,8 +54,14 @@ public class BattleTests : WorldTest
 		ui.Box.Initialize();
 		EngineHost.RunFrames(1);
 
+		// On a device whose decimals take a comma, the level rates ("1.00") still read as written.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		FSMObject attacker = Unit((SoldierCellData)player.Soldier[0], "[player]");
 		FSMObject enemyBase = Unit(new SoldierCellData(SingleTon<DBMgr>.Instance.Get<DBSoldier>(5002), 1, ObjectTeam.Enemy), "[enemy]", "cfx-portal_open", "cfx-portal_close");
+		CultureInfo.CurrentCulture = culture;
+		Assert.Equal(((SoldierCellData)player.Soldier[0]).Status.Attack, attacker.NowStatus.Attack);
+		Assert.Equal(new BigInteger(enemyBase.Soldier.DB.Hp), enemyBase.MaxHP);
 		player.PlayerTeamObject.Add(attacker);
 		player.EnemyTeamObject.Add(enemyBase);
 		attacker.TargetObjectList.Add(enemyBase);
@@ -71,14 +78,21 @@ public class BattleTests : WorldTest
 		Assert.True(lost * 4 <= attack * 5 || lost * 8 >= attack * 9);
 
 		// One of the player's soldiers falls while the base targets it: its death event takes it
-		// out of the base's targets and starts its revival clock from its table row.
+		// out of the base's targets and starts its revival clock from its table row. Another one,
+		// already in the field but stunned far from any foe, stays where it is until the stun is over.
 		FSMObject fallen = Unit((SoldierCellData)player.Soldier[1], "[player]");
+		FSMObject stunned = Unit((SoldierCellData)player.Soldier[2], "[player]");
 		player.PlayerTeamObject.Add(fallen);
+		player.PlayerTeamObject.Add(stunned);
 		enemyBase.TargetObjectList.Add(fallen);
+		stunned.Wait = false;
+		stunned.transform.localPosition = new Vector3(-5000f, 0f, 0f);
+		stunned.SetDebuff(ObjectState.Stun, 2f);
 		fallen.GetComponentInChildren<AnimatorCallBack>().Die();
 		EngineHost.RunFrames(2);
 		Assert.Equal(fallen.Soldier.DB.RevivalTime, fallen.Soldier.RevivalTime);
 		Assert.DoesNotContain(fallen, enemyBase.TargetObjectList);
+		Assert.Equal(ObjectState.Stun, stunned.ObjState);
 
 		for (int i = 0; i < 10000 && enemyBase.ObjState != ObjectState.Die; i++)
 			callBack.Hit(1);

@@ -149,6 +149,7 @@ public class DataTests : WorldTest
         AchievementCellData achievement = (AchievementCellData)player.Achievement[2];
         achievement.Condition = 9;
         achievement.Success = true;
+        player.DailyBonusTime = new DateTime(2026, 12, 1, 9, 30, 0);
         player.AllSaveBytes(true);
 
         // A second start: fresh singletons over the same data folder load the save.
@@ -170,5 +171,33 @@ public class DataTests : WorldTest
         AchievementCellData loadedAchievement = player.Achievement.Cast<AchievementCellData>().Single(a => a.DB.Index == achievement.DB.Index);
         Assert.Equal(9, loadedAchievement.Condition);
         Assert.True(loadedAchievement.Success);
+        Assert.Equal(new DateTime(2026, 12, 1, 9, 30, 0), player.DailyBonusTime);
+    }
+
+    [Fact]
+    public void TwoWholeHoursAwayPayTheAutoQuestsAndShowTheTimeAway()
+    {
+        TestWorld.Fresh();
+        LoadShipped();
+        PlayerMgr player = SingleTon<PlayerMgr>.Instance;
+        player.Initialize();
+        player.CreateDefaultData();
+        QuestCellData quest = (QuestCellData)player.Quest[0];
+        quest.Use = 1;
+        quest.Auto = 1;
+        // The welcome-back panel, bound by its own Initialize; no goods-plus effect in the pool.
+        SingleTon<UIActiveMgr>.Instance.Initialize();
+        UILabel time = TestWorld.Panel("Idle Panel", "Object Panel", "Message Label", "Yes Sprite", "Yes Label", "Last Connect Time Label",
+            "Auto Quest Gold Label", "Auto Quest Gold Value Label", "High Stage Label").transform.Find("Last Connect Time Label").GetComponent<UILabel>();
+        UnitySingleTon<UIMgr>.Instance.IdlePanel = new UIIdlePanel();
+        UnitySingleTon<UIMgr>.Instance.IdlePanel.Initialize();
+        typeof(ObjectPooling).GetField("m_Pool", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+            .SetValue(UnitySingleTon<ObjectPooling>.Instance, new Dictionary<string, List<UnityEngine.GameObject>>());
+
+        BigInteger gold = player.Gold;
+        player.LogoutTime = player.GameTime.AddHours(-2);
+        player.IdleAction();
+        Assert.Equal(gold + quest.CalcGetGold * (7200 / quest.CalcEndTime), player.Gold);
+        Assert.EndsWith("2:00:00", time.text);
     }
 }

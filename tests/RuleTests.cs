@@ -170,6 +170,14 @@ public class RuleTests : WorldTest
 		Assert.Equal(0, soldier.Enchant);
 		Assert.Equal(500, player.Honor);
 		Assert.Equal(SingleTon<DBMgr>.Instance.GetText(1000000014), message.text);
+		// Asked directly from the open popup, the enchant reports that it did not happen.
+		ui.Popup.SetActive(true, string.Empty, soldier, UiYesNoPopupType.SoldierEnchant);
+		Assert.False(player.SoldierEnchant(soldier));
+
+		// A message shown after the popup was put away is on screen again.
+		ui.SystemCommentPopup.SetActive(false);
+		ui.SystemCommentPopup.SetActive(true, "again");
+		Assert.Equal(0f, message.transform.parent.localPosition.x);
 	}
 	#endregion
 }

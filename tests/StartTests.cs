@@ -49,4 +49,34 @@ public class StartTests : WorldTest
 		Assert.DoesNotContain("Scene: 00.ClauseScene", second);
 		Assert.Contains("Scene: 00.DataLoad", second);
 	}
+
+	[Fact]
+	public void ASkipDuringTheStorysLastWaitLeavesForTheGameOnce()
+	{
+		TestWorld.Fresh();
+		Program.RegisterScenes();
+		SingleTon<DBMgr>.Instance.Initialize();
+		SingleTon<DBMgr>.Instance.LoadDataBase();
+		SingleTon<DBMgr>.Instance.LoadLocalizing();
+		SingleTon<DBMgr>.Instance.LanguageSetting(Language.US);
+		SingleTon<PlayerMgr>.Instance.Initialize();
+		SingleTon<PlayerMgr>.Instance.CreateDefaultData();
+		UnitySingleTon<SceneMgr>.Instance.Initialize();
+		string lastPage = SingleTon<DBMgr>.Instance.GetText((int)StoryType.Story_2);
+
+		string printed = TestWorld.Printed(delegate
+		{
+			UnitySingleTon<SceneMgr>.Instance.Go(SceneType.Story);
+			EngineHost.RunSeconds(6f);
+			// Page 1 is typed and faded out by then, and the last page is being typed. Once it is
+			// typed out, the story waits three seconds before it leaves.
+			UILabel message = GameObject.Find("Message Label").GetComponent<UILabel>();
+			for (int i = 0; i < 3600 && message.text != lastPage; i++)
+				EngineHost.RunFrames(1);
+			GameObject skip = GameObject.Find("Skip Sprite");
+			UIEventListener.Get(skip).onClick(skip);
+			EngineHost.RunSeconds(5f);
+		});
+		Assert.Equal(2, printed.Split(new string[] { "Scene: 03.GameScene" }, System.StringSplitOptions.None).Length);
+	}
 }
