@@ -4,8 +4,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Game rules that stand without a scene: tutorial bits, the CSV test writer, quest and soldier
-/// level-up prices, the soldier enchant.
+/// Game rules that stand without a scene: tutorial bits and messages, the CSV test writer, quest
+/// and soldier level-up prices, the soldier enchant.
 /// </summary>
 public class RuleTests : WorldTest
 {
@@ -48,6 +48,25 @@ public class RuleTests : WorldTest
 		Assert.False(player.TutorialCompare((int)TutorialType.Tuto_5));
 		Assert.True(player.TutorialCompare(128));
 		Assert.Equal(133, player.Tutorial);
+	}
+
+	[Fact]
+	public void AHelperMessageShownWhileTheLastOneFadesOutStaysShown()
+	{
+		TestWorld.Fresh();
+		SingleTon<PlayerMgr>.Instance.NowTimeScale = 1;
+		GameObject panel = TestWorld.Panel("Helper Panel", "Message Sprite", "Message Label", "ActiveDelayed", "FingerDelayed");
+		TestWorld.Panel("Finger Panel", "Finger Sprite", "Comp Sprite");
+		UIHelperPanel helper = new UIHelperPanel();
+		helper.Initialize();
+		bool done = false;
+
+		helper.SetActive(true, "first");
+		helper.SetActive(false);
+		helper.SetActive(true, "second", delegate { done = true; });
+		EngineHost.RunSeconds(1f);
+		Assert.True(panel.activeSelf);
+		Assert.False(done);
 	}
 
 	[Fact]

@@ -125,6 +125,30 @@ public class ScrollEffectTests : WorldTest
 		Assert.Single(shared);
 		Assert.Single(scroll.GetListData().Cast<IReuseCellData>());
 	}
+
+	[Fact]
+	public void ACollectionRowWithFewerEntriesHidesTheIconsPastThem()
+	{
+		TestWorld.Fresh();
+		SingleTon<DBMgr>.Instance.Initialize();
+		SingleTon<DBMgr>.Instance.LoadDataBase();
+		PlayerMgr player = SingleTon<PlayerMgr>.Instance;
+		player.Initialize();
+		GameObject row = new GameObject("Collection Cell");
+		for (int i = 0; i < 7; i++)
+		{
+			Child(row, "Icon Texture " + i).AddComponent<UITexture>();
+			Child(row, "Icon Texture BG " + i).AddComponent<UITexture>();
+		}
+		CollectionCell cell = row.AddComponent<CollectionCell>();
+
+		// The last row of items is short; the cell drew a full row before.
+		CollectionCellData last = (CollectionCellData)player.CollectionItem[player.CollectionItem.Count - 1];
+		cell.UpdateData(player.CollectionItem[0]);
+		cell.UpdateData(last);
+		Assert.True(row.transform.Find("Icon Texture " + (last.DB.Count - 1)).gameObject.activeSelf);
+		Assert.False(row.transform.Find("Icon Texture " + last.DB.Count).gameObject.activeSelf);
+	}
 	#endregion
 
 	#region Effects
