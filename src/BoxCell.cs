@@ -239,7 +239,7 @@ public class BoxCell : UIReuseScrollViewCell
 		
 		System.TimeSpan nDurationTimeSpan = m_CellData.EndTime - SingleTon<PlayerMgr>.Instance.GameTime;
 		
-		string H = nDurationTimeSpan.Hours < 10 ? string.Concat('0', nDurationTimeSpan.Hours) : nDurationTimeSpan.Hours.ToString();
+		string H = nDurationTimeSpan.TotalHours < 10 ? string.Concat('0', (int)nDurationTimeSpan.TotalHours) : ((int)nDurationTimeSpan.TotalHours).ToString();
         string M = nDurationTimeSpan.Minutes < 10 ? string.Concat('0', nDurationTimeSpan.Minutes) : nDurationTimeSpan.Minutes.ToString();
         string S = nDurationTimeSpan.Seconds < 10 ? string.Concat('0', nDurationTimeSpan.Seconds) : nDurationTimeSpan.Seconds.ToString();
         string time = H + ':' + M + ':' + S;

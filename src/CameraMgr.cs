@@ -124,7 +124,7 @@ public sealed class CameraMgr : UnitySingleTon<CameraMgr>
                 }
                 else
                 {
-                    return new CameraMgr.CalcResult(true, new Vector3(0, 0, 0));
+                    return new CameraMgr.CalcResult(true, new Vector3(0, BattleUICamera.transform.localPosition.y, 0));
                 }
             }
             else

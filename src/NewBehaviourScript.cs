@@ -61,10 +61,10 @@ public class NewBehaviourScript : MonoBehaviour
         }
 
         //일일보너스지급
-        else if (SingleTon<PlayerMgr>.Instance.GameTime.DayOfYear > SingleTon<PlayerMgr>.Instance.InitializeTime.DayOfYear)
+        else if (SingleTon<PlayerMgr>.Instance.GameTime.Date > SingleTon<PlayerMgr>.Instance.InitializeTime.Date)
         {
             // The daily bonus of 300 carats is given only after the tutorials are done, and only
-            // when GameTime's day of year is later than InitializeTime's.
+            // when GameTime's date is later than InitializeTime's.
             SingleTon<PlayerMgr>.Instance.SetGoods(GoodsType.Carat, SpendType.Plus, 300);
             SingleTon<PlayerMgr>.Instance.DailyBonusTime = SingleTon<PlayerMgr>.Instance.GameTime;
             UnitySingleTon<UIMgr>.Instance.DailyBonusPanel.SetActive(true);

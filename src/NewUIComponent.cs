@@ -8,11 +8,12 @@ public class NewUIComponent : MonoBehaviour
     // Use this for initialization
     private void Start()
     {
-        LeanTween.scale(gameObject, new Vector3(1.4f, 1.4f, 1.4f), 1.0f).setEase(LeanTweenType.linear).setLoopPingPong();
     }
 
+    // Started on every enable, as OnDisable cancels it.
     private void OnEnable()
     {
+        LeanTween.scale(gameObject, new Vector3(1.4f, 1.4f, 1.4f), 1.0f).setEase(LeanTweenType.linear).setLoopPingPong();
     }
 
     private void OnDisable()

@@ -308,18 +308,18 @@ public class QuestCell : UIReuseScrollViewCell {
 
 	/// <summary>
 	/// Buys upgradelevel levels at once for their summed price. If SetGold refuses, nothing
-	/// changes. The loop has no break, so every quest with the same DB.Index is charged and
-	/// upgraded.
+	/// changes. The loop has no break, so every quest with the same DB.Index is charged its own
+	/// price and upgraded.
 	/// </summary>
 	void QuestUpgrade(int upgradelevel)
 	{
-        BigInteger upgradeprice = 0; //업그레이드할 로컬 변수
 		foreach (QuestCellData data in SingleTon<PlayerMgr>.Instance.Quest)
 		{
 			if (data.DB.Index == m_CellData.DB.Index)
 			{
 				if (data.Use == 1)
 				{
+                    BigInteger upgradeprice = 0; //업그레이드할 로컬 변수
                     BigInteger upgradegold = new BigInteger(data.CalcUpgradeGold);
 					for (int i = data.UpgradeLevel; i < data.UpgradeLevel + upgradelevel; ++i)
 					{

@@ -272,7 +272,7 @@ public class SoldierCell : UIReuseScrollViewCell
                     // Price is indexed by Rank - 1, so rank 1 reads the first entry.
                     var price = m_CellData.CalcLevelUpPrice(PriceData[m_CellData.DB.Rank - 1]);
                     m_UpgradePriceLabel.text = Util.ParseString(price);
-                    if (SingleTon<PlayerMgr>.Instance.Gold > PriceData[m_CellData.DB.Rank - 1])
+                    if (SingleTon<PlayerMgr>.Instance.Gold > price)
                     {
                         m_SoldierGoldCoverSprite.gameObject.SetActive(false);
                     }

@@ -74,8 +74,9 @@ public sealed class SoundMgr : UnitySingleTon<SoundMgr>
     /// <summary> 재생 </summary>
     public void PlayBG()
     {
-        // Calls made before Initialize do nothing.
+        // Calls made before Initialize, or with the background music off, do nothing.
         if (false == isInitialize) return;
+        if (false == IsBGSound) return;
 
         m_Audio.clip = m_Clips[SoundType.BG];
         m_Audio.loop = true;

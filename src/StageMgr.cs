@@ -66,9 +66,8 @@ public class StageMgr : UnitySingleTon<StageMgr>
 			if (DoubleStage > 0){
                 int index = Constant.staticRandom.Next(0,1000000);
 				// Chance is DoubleStage*10000 out of 1,000,000, so DoubleStage is a percentage: 5
-				// gives 50000, a 5% chance to skip a stage. The cast applies before the multiply,
-				// so 5.9 counts as 5.
-				int viewDou = (int)DoubleStage * 10000;
+				// gives 50000, a 5% chance to skip a stage, and 0.25 gives 2500.
+				int viewDou = (int)(DoubleStage * 10000);
 				
                 if (viewDou > index) {
 					SingleTon<PlayerMgr>.Instance.Stage += 2;

@@ -71,6 +71,8 @@ public class UILoadingPanel
                      .setOnComplete(() =>
                      {
                          m_PopupPanel.gameObject.SetActive(false);
+                         if (onComplete != null)
+                             onComplete();
                      });
         }
 

@@ -97,7 +97,7 @@ public class UINewSoldierPopup
             // The slider is not animated when there are no soldiers yet.
             if (cell.HaveSoldier == 0)
                 isSlideAni = false;
-            else if (cell.HaveSoldier - (1 / (float)maxEnchantNeedSoldier) >= 1)
+            else if (scrollValue - (1 / (float)maxEnchantNeedSoldier) >= 1)
                 isSlideAni = false;
 
             if (isSlideAni)

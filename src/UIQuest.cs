@@ -147,6 +147,9 @@ public class UIQuest : UIBase
             AutoQuestGoldLabel.text = Util.ParseString(cell.DB.AutoGold);
             AutoQuestCaratLabel.text = cell.DB.AutoCash.ToString();
             SingleTon<PlayerMgr>.Instance.AutoQuestIndex = cell.DB.Index;
+            // The covers again, for the offer just chosen.
+            UnitySingleTon<UIMgr>.Instance.Quest.SetAutoQuestCover(GoodsType.Gold);
+            UnitySingleTon<UIMgr>.Instance.Quest.SetAutoQuestCover(GoodsType.Carat);
 
             break;
         }
