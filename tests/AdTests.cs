@@ -50,8 +50,7 @@ public class AdTests : WorldTest
 		quest.UpgradeLevel = 2;
 		player.Quest.Add(quest);
 
-		typeof(ObjectPooling).GetField("m_Pool", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-			.SetValue(UnitySingleTon<ObjectPooling>.Instance, new Dictionary<string, List<GameObject>>());
+		TestWorld.EmptyPool();
 
 		UIMgr ui = UnitySingleTon<UIMgr>.Instance;
 		ui.GoldLabel = new GameObject("Gold Label").AddComponent<UILabel>();

@@ -18,16 +18,6 @@ public class DataTests : WorldTest
             TestWorld.UseTables(table, csv.ContainsKey(table) ? csv[table] : "index\n");
     }
 
-    static DBMgr LoadShipped()
-    {
-        DBMgr db = SingleTon<DBMgr>.Instance;
-        db.Initialize();
-        db.LoadDataBase();
-        db.LoadLocalizing();
-        db.LanguageSetting(Language.US);
-        return db;
-    }
-
     static string Row(int index, string kr, string us)
     {
         return index + "," + kr + string.Concat(Enumerable.Repeat("," + us, 13)) + "\n";
@@ -70,7 +60,7 @@ public class DataTests : WorldTest
     public void ShippedTablesHoldEveryFixedIndex()
     {
         TestWorld.Fresh();
-        DBMgr db = LoadShipped();
+        DBMgr db = TestWorld.LoadShipped();
 
         Assert.Equal(SoldierType.Attack, db.Get<DBSoldier>(5001).AttackType);
         Assert.StartsWith("_StartPoint", db.Get<DBSoldier>(5001).ModelName);
@@ -178,7 +168,7 @@ public class DataTests : WorldTest
     public void TwoWholeHoursAwayPayTheAutoQuestsAndShowTheTimeAway()
     {
         TestWorld.Fresh();
-        LoadShipped();
+        TestWorld.LoadShipped();
         PlayerMgr player = SingleTon<PlayerMgr>.Instance;
         player.Initialize();
         player.CreateDefaultData();
@@ -191,8 +181,7 @@ public class DataTests : WorldTest
             "Auto Quest Gold Label", "Auto Quest Gold Value Label", "High Stage Label").transform.Find("Last Connect Time Label").GetComponent<UILabel>();
         UnitySingleTon<UIMgr>.Instance.IdlePanel = new UIIdlePanel();
         UnitySingleTon<UIMgr>.Instance.IdlePanel.Initialize();
-        typeof(ObjectPooling).GetField("m_Pool", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-            .SetValue(UnitySingleTon<ObjectPooling>.Instance, new Dictionary<string, List<UnityEngine.GameObject>>());
+        TestWorld.EmptyPool();
 
         BigInteger gold = player.Gold;
         player.LogoutTime = player.GameTime.AddHours(-2);

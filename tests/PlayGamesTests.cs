@@ -41,10 +41,7 @@ public class PlayGamesTests : WorldTest
 	public void CloudSaveThenCloudLoadGivesTheSavedProfileBack()
 	{
 		TestWorld.Fresh();
-		SingleTon<DBMgr>.Instance.Initialize();
-		SingleTon<DBMgr>.Instance.LoadDataBase();
-		SingleTon<DBMgr>.Instance.LoadLocalizing();
-		SingleTon<DBMgr>.Instance.LanguageSetting(Language.US);
+		TestWorld.LoadShipped();
 		SingleTon<UIActiveMgr>.Instance.Initialize();
 		SingleTon<PlayerMgr>.Instance.Initialize();
 		SingleTon<PlayerMgr>.Instance.CreateDefaultData();

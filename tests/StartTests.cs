@@ -55,10 +55,7 @@ public class StartTests : WorldTest
 	{
 		TestWorld.Fresh();
 		Program.RegisterScenes();
-		SingleTon<DBMgr>.Instance.Initialize();
-		SingleTon<DBMgr>.Instance.LoadDataBase();
-		SingleTon<DBMgr>.Instance.LoadLocalizing();
-		SingleTon<DBMgr>.Instance.LanguageSetting(Language.US);
+		TestWorld.LoadShipped();
 		SingleTon<PlayerMgr>.Instance.Initialize();
 		SingleTon<PlayerMgr>.Instance.CreateDefaultData();
 		UnitySingleTon<SceneMgr>.Instance.Initialize();

@@ -100,6 +100,28 @@ public static class TestWorld
 	}
 
 	/// <summary>
+	/// The shipped tables and texts, in English.
+	/// </summary>
+	public static DBMgr LoadShipped()
+	{
+		DBMgr db = SingleTon<DBMgr>.Instance;
+		db.Initialize();
+		db.LoadDataBase();
+		db.LoadLocalizing();
+		db.LanguageSetting(Language.US);
+		return db;
+	}
+
+	/// <summary>
+	/// An object pool with nothing in it, so no goods-plus effect is shown.
+	/// </summary>
+	public static void EmptyPool()
+	{
+		typeof(ObjectPooling).GetField("m_Pool", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+			.SetValue(UnitySingleTon<ObjectPooling>.Instance, new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<GameObject>>());
+	}
+
+	/// <summary>
 	/// Writes one table the way the shipped ones are made; every table the test does not write is missing.
 	/// </summary>
 	public static void UseTables(string table, string csv)
