@@ -251,8 +251,7 @@ public class GPGSMgr : SingleTon<GPGSMgr>
         }
     }
     /// <summary>
-    /// The spinner shown here is hidden by OnSavedGameWritten, or by OnSavedGameOpenedToSave when
-    /// the open fails.
+    /// The spinner shown here is hidden only by OnSavedGameWritten, which a failed open also ends in.
     /// </summary>
     public void SaveToCloud()
     {
@@ -295,7 +294,7 @@ public class GPGSMgr : SingleTon<GPGSMgr>
     }
 
     /// <summary>
-    /// On a failed open nothing is written; the save error is shown and the spinner hidden.
+    /// On a failed open nothing is written; it ends as a failed write does.
     /// </summary>
     private void OnSavedGameOpenedToSave(SavedGameRequestStatus status, ISavedGameMetadata game)
     {
@@ -306,8 +305,7 @@ public class GPGSMgr : SingleTon<GPGSMgr>
         }
         else
         {
-            UIMgr.Instance.SystemCommentPopup.SetActive(true, DBMgr.Instance.GetText((int)LANGKEY.ERROR_SAVE));
-            UIMgr.Instance.SmallLoading.SetActive(false);
+            OnSavedGameWritten(status, game);
         }
     }
 
@@ -339,8 +337,7 @@ public class GPGSMgr : SingleTon<GPGSMgr>
     }
 
     /// <summary>
-    /// The spinner shown here is hidden by OnSavedGameDataRead, or by OnSavedGameOpenedToRead when
-    /// the open fails.
+    /// The spinner shown here is hidden only by OnSavedGameDataRead, which a failed open also ends in.
     /// </summary>
     public void LoadFromCloud()
     {
@@ -366,7 +363,7 @@ public class GPGSMgr : SingleTon<GPGSMgr>
         }
     }
     /// <summary>
-    /// On a failed open no read is made; the load error is shown and the spinner hidden.
+    /// On a failed open no read is made; it ends as a failed read does.
     /// </summary>
     private void OnSavedGameOpenedToRead(SavedGameRequestStatus status, ISavedGameMetadata game)
     {
@@ -376,8 +373,7 @@ public class GPGSMgr : SingleTon<GPGSMgr>
         }
         else
         {
-            UIMgr.Instance.SystemCommentPopup.SetActive(true, DBMgr.Instance.GetText((int)LANGKEY.ERROR_LOAD));
-            UIMgr.Instance.SmallLoading.SetActive(false);
+            OnSavedGameDataRead(status, null);
         }
     }
 
