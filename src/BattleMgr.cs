@@ -539,19 +539,16 @@ public class BattleMgr : UnitySingleTon<BattleMgr>
 		// atkPercent is the percent of attack dealt: skill calls pass skill.Value, so 150 deals one
 		// and a half times attack. A normal attack passes 100 and no SkillDamage, so the bonus
 		// below goes to skills alone.
-		if( atkPercent != 1 )
+		if( skillDamagePercent != 0 )
 		{
-			if( skillDamagePercent != 0 )
-			{
-				// The percentage becomes an integer multiplier over 100 because BigInteger is
-				// scaled here only by int. Example: skillDamagePercent 20 gives 120, so the damage
-				// becomes damage * 120 / 100. Anything finer than 1 percent is cut off.
-				float per = (1 + ((float)skillDamagePercent)/100.0f);                                                         
-				per = per * 100;
-				int result = (int) per;
-				damage = (damage * result);
-				damage = damage / 100;
-			}
+			// The percentage becomes an integer multiplier over 100 because BigInteger is
+			// scaled here only by int. Example: skillDamagePercent 20 gives 120, so the damage
+			// becomes damage * 120 / 100. Anything finer than 1 percent is cut off.
+			float per = (1 + ((float)skillDamagePercent)/100.0f);                                                         
+			per = per * 100;
+			int result = (int) per;
+			damage = (damage * result);
+			damage = damage / 100;
 		}
 		if( critical )
 		{
